@@ -1,0 +1,99 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TutorialSceneState : IAppStates {
+
+	private readonly AppStatesManager appStatesManager;
+
+
+	public TutorialSceneState(AppStatesManager AppStatesManager)
+	{
+		SceneToLoadName = "TutorialScene";
+		appStatesManager=AppStatesManager;
+
+	}
+
+	public string SceneToLoadName { get; set; }
+	public void StartState() {
+		appStatesManager.SetBottomMenuVisibility (false);
+	}
+	public void UpdateState() {
+	}
+
+	public void ToSplashScreenState(){
+		appStatesManager.LoadScene (appStatesManager.splashScreenPageState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.splashScreenPageState); 
+	}
+	public void ToMainPage(){
+		if (NewContentsAvailableGeneralManager.current.AreContentsAvailable ()) {
+			NewContentsAvailableGeneralManager.current.StateToGo = appStatesManager.mainPageState;
+			ToNewContentAvailableState ();
+		} else {
+			appStatesManager.LoadScene (appStatesManager.mainPageState.SceneToLoadName);
+			appStatesManager.SetCurrentState (appStatesManager.mainPageState); 
+		}
+	}
+	public void ToGamePage(){
+		appStatesManager.LoadScene (appStatesManager.gamePageState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.gamePageState); 
+	}
+	public void ToLevelSelectPage(){
+		appStatesManager.LoadScene (appStatesManager.levelSelectPageState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.levelSelectPageState);
+	}
+	public void ToShopPage(){
+		appStatesManager.LoadScene (appStatesManager.shopPageState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.shopPageState);
+	}
+	public void ToLeaderboardsPage(){
+		appStatesManager.LoadScene (appStatesManager.leaderboardsPageState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.leaderboardsPageState);
+	}
+	public void ToNewContentAvailableState(){
+		appStatesManager.LoadScene (appStatesManager.newContentAvailableState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.newContentAvailableState);
+	}
+	public void ToLanguageSelectState(){
+		appStatesManager.LoadScene (appStatesManager.languageSelectState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.languageSelectState); 
+	}
+	public void ToAchievementsState(){
+		if (NewContentsAvailableGeneralManager.current.AreContentsAvailable ()) {
+			NewContentsAvailableGeneralManager.current.StateToGo = appStatesManager.achievementsPageState;
+			ToNewContentAvailableState ();
+		} else {
+			appStatesManager.LoadScene (appStatesManager.achievementsPageState.SceneToLoadName);
+			appStatesManager.SetCurrentState (appStatesManager.achievementsPageState); 
+		}
+	}
+	public void ToAppSettingsPage(){
+		appStatesManager.LoadScene (appStatesManager.appSettingsState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.appSettingsState); 
+	}
+	public void ToTutorialPage(){
+		appStatesManager.LoadScene (appStatesManager.tutorialSceneState.SceneToLoadName);
+		appStatesManager.SetCurrentState (appStatesManager.tutorialSceneState); 
+	}
+
+
+	public void ExecCommand(string Command){
+
+		Debug.Log ("ExecCommand for State: "+this.GetType ()+" Requested Command: "+Command);
+
+		switch (Command) {
+		case "CongratsMSG_BTN_CONTINUA":
+			MyDataManager.playerData.ActualUserLevel++;
+			MyDataManager.current.SavePlayerData ();
+			ToMainPage ();
+			break;
+		case "CongratsMSG_BTN_SHARE_FB":
+			ToMainPage ();
+			break;
+
+
+		}
+
+
+	}
+
+}

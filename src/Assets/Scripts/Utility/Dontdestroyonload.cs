@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Dontdestroyonload : MonoBehaviour
+{
+
+    void Awake()
+    {
+        DontDestroyOnLoad(transform.gameObject);
+    }
+}

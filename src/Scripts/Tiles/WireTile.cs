@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class WireTile : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,156 @@
+using UnityEngine;
+
+public class MainPageState : IAppStates
+{
+    private readonly AppStatesManager appStatesManager;
+
+    public string SceneToLoadName { get; set; }
+
+    public MainPageState(AppStatesManager AppStatesManager)
+    {
+        SceneToLoadName = "MainGameScene";
+        appStatesManager = AppStatesManager;
+    }
+
+    public void StartState()
+    {
+        appStatesManager.SetBottomMenuVisibility(true);
+        mSoundsManager.current.PlayMusic();
+        AdvertisingManager.current.HideADmobBanner();
+    }
+
+    public void UpdateState()
+    {
+        
+    }
+
+    // ------------------------------------------------------------
+
+    public void ToSplashScreenState()
+    {
+        appStatesManager.LoadScene(appStatesManager.splashScreenPageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.splashScreenPageState); 
+    }
+
+    public void ToMainPage()
+    {
+        if (NewContentsAvailableGeneralManager.current.AreContentsAvailable())
+        {
+            NewContentsAvailableGeneralManager.current.StateToGo = appStatesManager.mainPageState;
+            ToNewContentAvailableState();
+            return;
+        }
+
+        appStatesManager.LoadScene(appStatesManager.mainPageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.mainPageState);
+    }
+
+    public void ToGamePage()
+    {
+        if (NewContentsAvailableGeneralManager.current.AreContentsAvailable())
+        {
+            NewContentsAvailableGeneralManager.current.StateToGo = appStatesManager.gamePageState;
+            ToNewContentAvailableState();
+            return;
+        }
+       
+        appStatesManager.levelSelectPageState.LoadPlanetAssetBundle();
+        appStatesManager.LoadScene(appStatesManager.gamePageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.gamePageState);
+
+
+    }
+
+    public void ToLevelSelectPage()
+    {
+        if (NewContentsAvailableGeneralManager.current.AreContentsAvailable())
+        {
+            NewContentsAvailableGeneralManager.current.StateToGo = appStatesManager.levelSelectPageState;
+            ToNewContentAvailableState();
+            return;
+        }
+
+        appStatesManager.LoadScene(appStatesManager.levelSelectPageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.levelSelectPageState);
+    }
+
+    public void ToShopPage()
+    {
+        appStatesManager.LoadScene(appStatesManager.shopPageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.shopPageState);
+    }
+
+    public void ToLeaderboardsPage()
+    {
+        appStatesManager.LoadScene(appStatesManager.leaderboardsPageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.leaderboardsPageState);
+    }
+
+    public void ToNewContentAvailableState()
+    {
+        appStatesManager.LoadScene(appStatesManager.newContentAvailableState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.newContentAvailableState);
+    }
+
+    public void ToLanguageSelectState()
+    {
+        appStatesManager.LoadScene(appStatesManager.languageSelectState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.languageSelectState);
+    }
+
+    public void ToAchievementsState()
+    {
+        if (NewContentsAvailableGeneralManager.current.AreContentsAvailable())
+        {
+            NewContentsAvailableGeneralManager.current.StateToGo = appStatesManager.achievementsPageState;
+            ToNewContentAvailableState();
+            return;
+        }
+
+        appStatesManager.LoadScene(appStatesManager.achievementsPageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.achievementsPageState);
+    }
+
+    public void ToAppSettingsPage()
+    {
+        appStatesManager.LoadScene(appStatesManager.appSettingsState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.appSettingsState);
+    }
+
+    public void ToTutorialPage()
+    {
+        appStatesManager.LoadScene(appStatesManager.tutorialSceneState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.tutorialSceneState);
+    }
+
+    //Le commands vengono gestite qui
+    public void ExecCommand(string Command)
+    {
+        Debug.Log("ExecCommand for State: " + GetType().ToString() + " Requested Command: " + Command);
+
+        switch (Command)
+        {
+            case "CongratsMSG_BTN_CONTINUA":
+                MyDataManager.playerData.ActualUserLevel++;
+                MyDataManager.current.SavePlayerData();
+                ToMainPage();
+                break;
+            case "CongratsMSG_BTN_SHARE_FB":
+                ToMainPage();
+                break;
+            case "RewardedChest_ShowADS":
+                RewardedChestButton.current.PlayRewardedAds();
+                break;
+            case "RewardedChest_Close":
+                //In caso di cancellazione del watch the video di ricarica chest
+                break;
+            case "AppQuit_CONFIRM":
+                Application.Quit();
+                break;
+            case "AppQuit_ANNULLA":
+                //In caso di cancellazione dell'uscita dall'applicazione
+                break;
+        }
+
+    }
+}
