@@ -66,7 +66,7 @@ public class m_AppController : MonoBehaviour {
         if(AutoSetDefaultOrientation)
         {
             if (MyDataManager.playerData.appLanguage == null)
-                AppSettingsGeneralManager.current.SetDeviceOrientation((int)TabletOrPhoneDetector.GetDefaultOrientationForCurrentDevice(), false);
+                AppSettingsGeneralManager.current.SetDeviceOrientation(TabletOrPhoneDetector.GetDefaultOrientationForCurrentDevice(), false);
             else
                 AppSettingsGeneralManager.current.SetDeviceOrientation(MyDataManager.playerData.DeviceOrientation, false);
         }
@@ -84,7 +84,7 @@ public class m_AppController : MonoBehaviour {
 
             if(AutoSetDefaultOrientation)
             {
-                MyDataManager.playerData.DeviceOrientation = (int)TabletOrPhoneDetector.GetDefaultOrientationForCurrentDevice();
+                MyDataManager.playerData.DeviceOrientation = TabletOrPhoneDetector.GetDefaultOrientationForCurrentDevice();
                 AppSettingsGeneralManager.current.initAppSettings();
             }
 

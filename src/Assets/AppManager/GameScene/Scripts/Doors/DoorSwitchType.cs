@@ -1,0 +1,1 @@
+public enum DoorSwitchType { OpenListOfDoors, OpenGroupOfDoors }

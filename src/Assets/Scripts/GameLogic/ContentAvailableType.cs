@@ -1,0 +1,1 @@
+public enum ContentAvailableType { Avatar, Planet, PlanetLevel, Achievement, GemGiftBox, newAppVersion, newUserRank, appReviewRequest }

@@ -1,0 +1,1 @@
+public enum LockedContentsTypes { Avatar, Planet, Level }

@@ -1,0 +1,1 @@
+public enum UIChangeOrientation { Auto, Portrait, Landscape }

@@ -1,0 +1,1 @@
+public enum AchievementsParams { Achievement_TotalLevelsUnlocked, Achievement_TotalGems, Achievement_TotalDeaths, Achievement_TotalMeows, Achievement_TotalStonesEated }

@@ -1,0 +1,1 @@
+public enum UnlockWithGemsContext { LevelSelectPage, InGamePage, UnlockRing, UnlockRingFromNewContentsAvailable, UnlockPlanet }

@@ -1,0 +1,1 @@
+public enum InternalDeviceCategory { Default, iPhoneXgeneration }

@@ -1,0 +1,1 @@
+public enum InternalDeviceOrientation { Vertical, Horizontal }

@@ -1,0 +1,1 @@
+public enum HapticFeedbacksInGameType { None, SelectionChange, ImpactLight, ImpactMedium, ImpactHeavy, Success, Warning, Failure, DefaultVibration }

@@ -1,0 +1,1 @@
+public enum DynamicQualityLevel { High, Normal, Low }

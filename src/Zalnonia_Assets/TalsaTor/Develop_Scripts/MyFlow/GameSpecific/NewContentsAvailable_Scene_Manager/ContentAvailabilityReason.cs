@@ -1,0 +1,1 @@
+public enum ContentAvailabilityReason { Unlocked, GenericNotifyUser, ContentIsNewAppContent, RemoteNews }
