@@ -13,6 +13,10 @@ namespace Host
             DataDir = System.IO.Path.Combine(assets, "Data");
             Scene("AppStart", AppStart);
             Scene("SplashScreen", SplashScreen);
+            MenusScenes();
+            MainScenes();
+            GameScenes();
+            PagesScenes();
         }
 
         public static Button Btn(GameObject parent, string name, Action onClick, string label = null)

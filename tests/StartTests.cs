@@ -1,0 +1,21 @@
+// Job 1: start and first run.
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void FirstRunAsksTermsAndConsentThenGoesToTheLanguagePage()
+        {
+            var play = new Play();
+            string log = play.Do("wait 1");
+            Assert.Contains("ALERT Asterings Agreement", log);
+            Assert.Contains("ALERT GDPR Consent", play.Do("alert ACCEPT"));
+            log = play.Do("alert ACCEPT", "wait 4");
+            Assert.Contains("UnlockedContent: stringToSave[0]: PlanetLevel@0_0", log);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.Data, "PlayerData.dat")));
+            Assert.Equal("LanguageSelectState", play.Get("AppStatesManager.currentState"));
+        }
+    }
+}
