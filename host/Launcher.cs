@@ -39,6 +39,7 @@ namespace Host
             string line;
             while (!Quit && (line = input.ReadLine()) != null)
                 Exec(line);
+            if (!Quit) Exec("quit");
         }
 
         // A static member of this run's game or engine, for a test's own call.

@@ -18,13 +18,15 @@ namespace Host
         // Registers a scene: objects made by build, then the serialized fields it leaves unset filled as a scene would.
         public static void Scene(string name, Action build)
         {
-            EngineHost.Scenes[name] = () =>
-            {
-                built = new List<GameObject>();
-                prefabs.Clear();
-                build();
-                Fill(built.ToArray());
-            };
+            EngineHost.Scenes[name] = () => Build(build);
+        }
+
+        public static void Build(Action build)
+        {
+            built = new List<GameObject>();
+            prefabs.Clear();
+            build();
+            Fill(built.ToArray());
         }
 
         public static GameObject Obj(string name, GameObject parent = null, string tag = null, params Type[] components)

@@ -179,10 +179,9 @@ namespace Host
         void Add(string typeName)
         {
             Type t = FindType(typeName);
+            GameObject go = null;
             EngineHost.Building = true;
-            var go = new GameObject(typeName);
-            go.AddComponent(t);
-            SceneKit.Fill(new[] { go });
+            SceneKit.Build(() => SceneTable.Place(go = SceneKit.Obj(typeName, t)));
             EngineHost.Building = false;
             EngineHost.Awaken(go);
             Frames(1);

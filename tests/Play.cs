@@ -45,6 +45,11 @@ namespace Game.Tests
             return p;
         }
 
-        public Play Restart(string remote = null) => new Play(Data, remote);
+        // The app is closed and started again on the same data folder.
+        public Play Restart(string remote = null)
+        {
+            Do("quit");
+            return new Play(Data, remote);
+        }
     }
 }

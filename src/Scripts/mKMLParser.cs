@@ -56,8 +56,8 @@ public class mKMLParser : MonoBehaviour
                 string nodeName = placeMark["name"].InnerText.TrimEnd(new char[] { '\r', '\n' });
                 string[] nodeLatlon = placeMark["Point"].InnerText.Split(new char[] { ',' });
 
-                float nodeLat =  float.Parse(nodeLatlon[0], CultureInfo.InvariantCulture);
-                float nodeLon = float.Parse(nodeLatlon[1], CultureInfo.InvariantCulture);
+                float nodeLat =  float.Parse(nodeLatlon[1], CultureInfo.InvariantCulture);
+                float nodeLon = float.Parse(nodeLatlon[0], CultureInfo.InvariantCulture);
 
                 nodiKML = new string[3];
                 nodiKML[0] = nodeName;
