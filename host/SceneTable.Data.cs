@@ -12,9 +12,9 @@ namespace Host
         public static readonly string[] Planets = { "Moon", "Mars" };
         public static readonly string[] Rings = { "Comet", "Nova", "Pulsar" };
 
-        static void Data(GameObject settings, GameObject planets, GameObject avatars, GameObject achievements)
+        static void Data(GameObject app)
         {
-            var quality = settings.GetComponent<AppSettingsGeneralManager>();
+            var quality = app.GetComponentInChildren<AppSettingsGeneralManager>();
             Set(quality, "HighQualitySObj", Asset<QualitySettingScriptableObject>("QualitySettingScriptableObject_High.json"));
             Set(quality, "BatterySaveQualitySObj", Asset<QualitySettingScriptableObject>("QualitySettingScriptableObject_BatterySave.json"));
             Set(quality, "LowestQualitySObj", Asset<QualitySettingScriptableObject>("QualitySettingScriptableObject_Lowest.json"));
@@ -24,7 +24,7 @@ namespace Host
                 Set(quality, mix + "MixSnapshootsWeights", new float[2]);
             }
 
-            var planetList = planets.GetComponent<mPlanetsList>();
+            var planetList = app.GetComponentInChildren<mPlanetsList>();
             Set(planetList, "PlanetsList", Planets.ToList());
             Set(planetList, "LevelsXPlanets", new List<int> { 10, 10 });
             Set(planetList, "PlanetAssetBundleName", new List<string> { "moonlevelsassets", "marslevelsassets" });
@@ -32,13 +32,26 @@ namespace Host
             Set(planetList, "PlanetLUTTexture", Planets.Select(p => (Texture)new Texture2D(1, 1) { name = p + "LUT" }).ToList());
             Set(planetList, "PlanetCubeBoxMaterials", Planets.Select(p => new Material((Shader)null) { name = p + "CubeBox" }).ToList());
 
-            var avatarList = avatars.GetComponent<mAvatarsList>();
+            var avatarList = app.GetComponentInChildren<mAvatarsList>();
             Set(avatarList, "AvatarList", Rings.ToList());
-            Set(avatarList, "AvatarPrefabsList", Rings.Select(r => Prefab(r)).ToList());
+            Set(avatarList, "AvatarPrefabsList", Rings.Select(r => Prefab(r, typeof(RingPrefabManager))).ToList());
             Set(avatarList, "AvatarScriptableObjectsList", Assets<AvatarScriptableObject>("AvatarScriptableObject_Hard_*.json"));
             Set(avatarList, "AvatarScriptableObjectsList_0", Assets<AvatarScriptableObject>("AvatarScriptableObject_Easy_*.json"));
 
-            Set(achievements.GetComponent<AchievementsManager>(), "Achievements_SO_List", Assets<AchievementScriptableObject>("AchievementScriptableObject_*.json"));
+            Set(app.GetComponentInChildren<AchievementsManager>(), "Achievements_SO_List", Assets<AchievementScriptableObject>("AchievementScriptableObject_*.json"));
+            app.GetComponentInChildren<ArcadeLockedContentsManager>().checkArcadeRules = true;
+
+            var ranks = app.GetComponentInChildren<PlayerRankingSystemManager>();
+            Set(ranks, "GemPrizeStep", 50);
+            Set(ranks, "RankStepsList", new List<int> { 1000, 2000, 4000, 8000, 16000 });
+
+            var remote = app.GetComponentInChildren<RemoteCommunicationsManager>();
+            Set(remote, "ActualReleaseNumber", 1f);
+            Set(remote, "VideoAdsInterval", 300);
+            Set(remote, "interstitialsShowIndex", 8);
+            remote.ShowBottomBanner = true;
+            remote.CheckPointGemsStep = 10;
+            remote.CheckPointMaxGemCost = 100;
         }
     }
 }

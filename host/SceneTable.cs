@@ -48,16 +48,16 @@ namespace Host
 
             Child(app, "MyDataManager", typeof(MyDataManager));
             Child(app, "MyLocalizedStrings", typeof(MyLocalizedStrings));
-            GameObject settings = Child(app, "AppSettingsGeneralManager", typeof(AppSettingsGeneralManager));
+            Child(app, "AppSettingsGeneralManager", typeof(AppSettingsGeneralManager));
             Child(app, "mSoundsManager", typeof(mSoundsManager));
             Child(app, "HapticSystemInternalManager", typeof(HapticSystemInternalManager));
             Child(app, "AssetBundlesManager", typeof(AssetBundlesManager));
-            GameObject planets = Child(app, "mPlanetsList", typeof(mPlanetsList));
-            GameObject avatars = Child(app, "mAvatarsList", typeof(mAvatarsList));
+            Child(app, "mPlanetsList", typeof(mPlanetsList));
+            Child(app, "mAvatarsList", typeof(mAvatarsList));
             Child(app, "ArcadeLockedContentsManager", typeof(ArcadeLockedContentsManager));
             Child(app, "ArcadeScoreManager", typeof(ArcadeScoreManager));
             Child(app, "AsteringsScoreManagerInterface", typeof(AsteringsScoreManagerInterface));
-            GameObject achievements = Child(app, "AchievementsManager", typeof(AchievementsManager));
+            Child(app, "AchievementsManager", typeof(AchievementsManager));
             Child(app, "NewContentsAvailableGeneralManager", typeof(NewContentsAvailableGeneralManager));
             Child(app, "GiftsManager", typeof(GiftsManager));
             Child(app, "PlayerRankingSystemManager", typeof(PlayerRankingSystemManager));
@@ -85,9 +85,9 @@ namespace Host
             Child(buttonPrefab, "Text", typeof(Text));
             Set(window.GetComponent<MessageWindow>(), "messageWindow_BTN", buttonPrefab);
 
-            Child(app, "UnlockWithGemsManager", typeof(UnlockWithGemsManager));
+            UnlockWindow(Child(app, "UnlockWithGemsManager", typeof(UnlockWithGemsManager)));
             app.AddComponent<AppStatesManager>();
-            Data(settings, planets, avatars, achievements);
+            Data(app);
         }
     }
 }

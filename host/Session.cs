@@ -118,6 +118,14 @@ namespace Host
 
         static IEnumerable<GameObject> Active() => EngineHost.LiveObjects().Where(g => g.activeInHierarchy);
 
+        // What the screen shows: active and not under a disabled Canvas.
+        static IEnumerable<GameObject> Visible() => Active().Where(g =>
+        {
+            for (Transform t = g.transform; t != null; t = t.parent)
+                if (t.GetComponent<Canvas>() is Canvas c && !c.enabled) return false;
+            return true;
+        });
+
         static Component FirstActive(Type t) =>
             Active().Select(g => g.GetComponent(t)).FirstOrDefault(c => c != null && (!(c is Behaviour b) || b.enabled));
 
@@ -152,9 +160,12 @@ namespace Host
 
         void Click(string name)
         {
-            Button button = Active().Where(g => g.name == name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null)
-                ?? Active().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && b.GetComponentInChildren<Text>() != null && b.GetComponentInChildren<Text>().text == name);
+            Toggle toggle = Active().Where(g => g.name == name).Select(g => g.GetComponent<Toggle>()).FirstOrDefault(t => t != null);
+            if (toggle != null) { toggle.isOn = !toggle.isOn; return; }
+            Button button = Visible().Where(g => g.name == name).Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null)
+                ?? Visible().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b != null && (b.GetComponentInChildren<Text>()?.text ?? b.GetComponentInChildren<TMPro.TMP_Text>()?.text) == name);
             if (button == null) { output.WriteLine("no active button " + name); return; }
+            if (!button.interactable) { output.WriteLine("button " + name + " is not interactable"); return; }
             button.onClick.Invoke();
         }
 
@@ -190,7 +201,7 @@ namespace Host
         void Show()
         {
             output.WriteLine("scenes: " + string.Join(", ", EngineHost.LoadedScenes()));
-            foreach (GameObject g in Active())
+            foreach (GameObject g in Visible())
             {
                 string text = g.GetComponent<Text>()?.text ?? g.GetComponent<TMPro.TMP_Text>()?.text;
                 bool button = g.GetComponent<Button>() != null;
@@ -246,6 +257,9 @@ namespace Host
             }
             if (value is IEnumerable list) return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
             if (value is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
+            Type type = value.GetType();
+            if (type.Assembly == GameAssembly && type.IsClass && type.GetFields(BindingFlags.Public | BindingFlags.Instance).Length > 0 && !typeof(IAppStates).IsAssignableFrom(type))
+                return "{" + string.Join(", ", type.GetFields(BindingFlags.Public | BindingFlags.Instance).Select(x => x.Name + ": " + Format(x.GetValue(value)))) + "}";
             string text = value.ToString();
             return text == value.GetType().FullName ? value.GetType().Name : text;
         }

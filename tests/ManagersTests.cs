@@ -1,0 +1,59 @@
+// Jobs 14, 16, 17: daily gift and rank, remote settings and update check, notifications, share, rate, analytics.
+using System;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ManagersTests
+    {
+        const string Notices = "MyDataManager.newContentsAvailableList.contentList";
+
+        [Fact]
+        public void DailyGiftComesOnceADayWithItsMultiplierAndARankUpQueuesAPrize()
+        {
+            var play = Play.FirstRun();
+            play.Do("call PlayerPrefs.SetString Gift_DateTimeLastDailyGiftGet " + DateTime.UtcNow.AddDays(-1).ToBinary());
+            play = play.Restart();
+            play.Do("wait 5");
+            Assert.Equal("[{type: GemGiftBox, IDArray: [0, 90, 2], Content_Params: , Reason: Unlocked}]", play.Get(Notices));
+            play = play.Restart();
+            play.Do("wait 5", "call ArcadeScoreManager.AddAchievementsScore 1500");
+            Assert.Equal("[{type: GemGiftBox, IDArray: [0, 90, 2], Content_Params: , Reason: Unlocked}, {type: newUserRank, IDArray: [1, 50], Content_Params: null, Reason: Unlocked}]", play.Get(Notices));
+        }
+
+        [Fact]
+        public void RemoteValuesAreAppliedCachedAndANewerReleaseQueuesTheUpdateNotice()
+        {
+            string remote = Path.GetTempFileName();
+            File.WriteAllText(remote, "{\"LatestAppReleaseNumber_Android\": 2, \"IsUpdateMandatory_Android\": false, \"Gift_GemsStep\": 60, \"CheckPointGemsStep\": 20, \"ADSManager_interstitialsShowIndex\": 3}");
+            var play = new Play(remote: remote);
+            play.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 4");
+            Assert.Equal("60", play.Get("GiftsManager.DailyGiftGemsStep"));
+            Assert.Equal("3", play.Get("AdvertisingManager.interstitialsShowIndex"));
+            Assert.Equal("[{type: newAppVersion, IDArray: [0], Content_Params: null, Reason: RemoteNews}]", play.Get(Notices));
+            play = play.Restart();
+            play.Do("wait 5");
+            Assert.Equal("20", play.Get("RemoteCommunicationsManager.CheckPointGemsStep"));
+        }
+
+        [Fact]
+        public void NotificationsFromTheThirdLaunchShareRateAndAnalytics()
+        {
+            var play = Play.FirstRun();
+            for (int launch = 1; launch < 3; launch++)
+            {
+                play = play.Restart();
+                Assert.DoesNotContain("Notification scheduled", play.Do("wait 5"));
+            }
+            play = play.Restart();
+            string log = play.Do("wait 5");
+            Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), log);
+            Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(2).ToString("yyyy-MM-dd") + " ", log);
+            log = play.Do("call m_AppController.BTN_OpenGeneralMenu", "wait 1", "call GeneralMenuManager.BTN_Share", "wait 1", "call GeneralMenuManager.BTN_Rate");
+            Assert.Contains("SHARE: I'm playing Asterings!", log);
+            Assert.Contains("Analytics: Share_MenuOpened", log);
+            Assert.Contains("RATE MY APP: review requested", log);
+        }
+    }
+}
