@@ -9,7 +9,7 @@ namespace Host
 {
     public sealed class Launcher : AssemblyLoadContext
     {
-        static readonly string[] Own = { "Host", "Game", "UnityStubs" };
+        static readonly string[] Own = { "Host", "Game", "UnityStubs", "System.Runtime.Serialization.Formatters" };
         readonly Action<string> exec;
         readonly Func<bool> quit;
 

@@ -1,0 +1,104 @@
+// Jobs 2, 3, 5, 18, 19: language, tutorial, settings, sound and haptics, graphics quality and device adaptation.
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MenusTests
+    {
+        [Fact]
+        public void LanguageIsConfirmedInTheMessageWindowSavedAndChangedAgainFromSettings()
+        {
+            var p = Play.FirstRun();
+            Assert.Contains("MessageTextUI: ITALIANO", p.Do("click Italiano", "show"));
+            p.Do("click Cancel");
+            Assert.Equal("EN", p.Get("MyLocalizedStrings.selectedLanguage"));
+            Assert.Equal("LanguageSelectState", p.Get("AppStatesManager.currentState"));
+            p.Do("click Italiano", "click Confirm", "wait 2");
+            Assert.Equal("TutorialSceneState", p.Get("AppStatesManager.currentState"));
+            p.Do("call m_AppController.OpenSettingsScene", "wait 2");
+            Assert.Contains("Text: Italiano", p.Do("show"));
+            p.Do("click BTN_Language", "wait 2", "click Deutsch", "click Conferma", "wait 2");
+            Assert.Equal("AppSettingsState", p.Get("AppStatesManager.currentState"));
+            p = p.Restart();
+            p.Do("wait 5");
+            Assert.Equal("DE", p.Get("MyLocalizedStrings.selectedLanguage"));
+            Assert.Contains("BTN_SettingsLabel: Einstellungen", p.Do("show"));
+        }
+
+        [Fact]
+        public void TutorialSlidesTogglesAreSavedAndTheLastSlideGoesToTheMainPage()
+        {
+            var p = Play.FirstRun();
+            p.Do("click Italiano", "click Confirm", "wait 2", "click BTN_Next");
+            Assert.Equal("1", p.Get("mCanvasSlider.currentSlide"));
+            p.Do("click BTN_Prev");
+            Assert.Equal("0", p.Get("mCanvasSlider.currentSlide"));
+            Assert.Contains("Label: Mostra tutorial", p.Do("click BTN_Next", "click BTN_Next", "show"));
+            p.Do("click ShowTutorialToggle", "click DifficultyToggle", "click BTN_Play", "wait 2");
+            Assert.Equal("MainPageState", p.Get("AppStatesManager.currentState"));
+            p = p.Restart();
+            p.Do("wait 5");
+            Assert.Equal("TutorialSceneState", p.Get("AppStatesManager.currentState"));
+            Assert.Equal("2", p.Get("AppSettingsGeneralManager.DifficultyLevel"));
+            Assert.Contains("[BTN_Skip]", p.Do("show"));
+        }
+
+        [Fact]
+        public void SettingsAreShownAppliedAndKeptAfterARestart()
+        {
+            var p = Play.FirstRun();
+            p.Do("click English", "click Confirm", "wait 2", "call m_AppController.OpenSettingsScene", "wait 2");
+            Assert.Equal("60", p.Get("Application.targetFrameRate"));
+            p.Do("click QualitySettingsBTN_Low", "click DifficultyBTN_2", "click OrientationLandscape_BTN",
+                "click MusicOFF_BTN", "click SFXOFF_BTN", "click HapticOFF_BTN", "click TutorialON_BTN");
+            Assert.Equal("RGBA(1.000, 0.780, 0.000, 1.000)", p.Get("SettingsSceneController.QualitySettingsBTN_Low.image.color"));
+            Assert.Equal("RGBA(1.000, 1.000, 1.000, 1.000)", p.Get("SettingsSceneController.QualitySettingsBTN_High.image.color"));
+            p = p.Restart();
+            p.Do("wait 5");
+            Assert.Equal("TutorialSceneState", p.Get("AppStatesManager.currentState"));
+            Assert.Equal("LowestQuality", p.Get("AppSettingsGeneralManager.currentQualitySetup"));
+            Assert.Equal("30", p.Get("Application.targetFrameRate"));
+            Assert.Equal("0.0333333", p.Get("Time.fixedDeltaTime"));
+            Assert.Equal("2", p.Get("AppSettingsGeneralManager.DifficultyLevel"));
+            Assert.Equal("LandscapeLeft", p.Get("Screen.orientation"));
+            Assert.Equal("[0, 1]", p.Get("AppSettingsGeneralManager.musicMixSnapshootsWeights"));
+            Assert.Equal("[0, 1]", p.Get("AppSettingsGeneralManager.sfxMixSnapshootsWeights"));
+            Assert.Equal("False", p.Get("AppSettingsGeneralManager.HapticFeedback"));
+        }
+
+        [Fact]
+        public void MenuMusicPlaysEffectsPlayByNameAndHapticsFollowTheSetting()
+        {
+            var p = Play.FirstRun();
+            p.Do("call m_AppController.OpenSettingsScene", "wait 2", "call mSoundsManager.PlayAppSound Coin1");
+            Assert.Equal("True", p.Get("mSoundsManager.isMusicPlaying"));
+            Assert.Equal("True", p.Get("mSoundsManager.Coin1.isPlaying"));
+            Assert.Contains("Haptic HeavyImpact", p.Do("call HapticSystemInternalManager.DoFeedback ImpactHeavy false"));
+            string off = p.Do("click HapticOFF_BTN", "call HapticSystemInternalManager.DoFeedback ImpactHeavy false",
+                "call HapticSystemInternalManager.DoFeedback DefaultVibration true");
+            Assert.DoesNotContain("Haptic HeavyImpact", off);
+            Assert.DoesNotContain("Vibrate", off);
+        }
+
+        [Fact]
+        public void SlowFramesLowerTheResolutionAndThePresetWhileOrientationReachesTheDeviceAdaptation()
+        {
+            var p = new Play(frame: 0.1f);
+            p.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 4", "add DynamicQualitySystemManager");
+            Assert.Equal("High", p.Get("DynamicQualitySystemManager.ActualQualityLevel"));
+            p.Do("call DynamicQualitySystemManager.ResetAverageAndRestart", "wait 3");
+            Assert.Equal("0.55", p.Get("DynamicQualitySystemManager.ActualResolutionMultiplier"));
+            p.Do("wait 10");
+            Assert.Equal("0.4", p.Get("DynamicQualitySystemManager.ActualResolutionMultiplier"));
+            Assert.Equal("LowestQuality", p.Get("AppSettingsGeneralManager.currentQualitySetup"));
+            p.Do("add MidGroundEnabler", "add ParallaxGroundManager", "add FPSManager", "wait 3.5");
+            Assert.Equal("False", p.Get("MidGroundEnabler.MidGroundObj.activeSelf"));
+            Assert.Equal("False", p.Get("ParallaxGroundManager.ParallaxContainer.activeSelf"));
+            Assert.Contains("no active AmplifyColorEffect", p.Do("add AmplifyColorDisableOnUnsupported", "get AmplifyColorEffect.enabled"));
+            Assert.Contains("ActualFrameTime: 0.1", p.Do("get FPSManager.averageFPS.text"));
+            p.Do("call m_AppController.OpenSettingsScene", "wait 2", "click OrientationLandscape_BTN", "wait 1.5");
+            Assert.Equal("Horizontal", p.Get("DeviceAdaptationSystemManager.mInternalDeviceOrientation"));
+            Assert.Equal("0", p.Get("DeviceAdaptationSystemManager.SafeYmax"));
+        }
+    }
+}
