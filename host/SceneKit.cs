@@ -128,7 +128,7 @@ namespace Host
                 Type ft = f.FieldType;
                 if (value != null && !(value is UnityEngine.Object o && o == null)) continue;
                 object made = Make(ft, f.Name, owner, scope);
-                if (made != null) f.SetValue(target, made);
+                if (made != null && made != target) f.SetValue(target, made);
             }
         }
 

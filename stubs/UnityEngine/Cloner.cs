@@ -104,7 +104,7 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out object mapped) ? mapped : o;
                 case string _: return value;
-                case Delegate _: return value;
+                case Delegate d: return d.Target is Object t && map.TryGetValue(t, out object to) ? Delegate.CreateDelegate(d.GetType(), to, d.Method) : value;
             }
             Type type = value.GetType();
             if (type.IsValueType) return value;

@@ -196,7 +196,7 @@ public class UnlockWithGemsManager : MonoBehaviour
                 break;
         }
 
-        if (UnlockPrice < UserGems)
+        if (UnlockPrice <= UserGems)
         {
             UnlockButton.interactable = true;
             HighLightUnlockButton_GO.SetActive(true);

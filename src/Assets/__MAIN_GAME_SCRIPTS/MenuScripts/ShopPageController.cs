@@ -257,6 +257,7 @@ public class ShopPageController : MonoBehaviour
                     {
                         LastTransactionDone = _transactionElement;
 
+                        RequestedProductToBuy = Array.Find(remoteProductsList, p => p.ProductIdentifier == _transactionElement.ProductIdentifier);
                         GiveProductToPlayer(GetShopItemSOFromBillingProduct(RequestedProductToBuy), true);
                     }
 

@@ -211,6 +211,7 @@ public class AppStatesManager : MonoBehaviour
         {
             currentState.ToAchievementsState();
         }
+        else if (newAppState == leaderboardsPageState) currentState.ToLeaderboardsPage();
         else if (newAppState == appSettingsState)
         {
             currentState.ToAppSettingsPage();
