@@ -1,4 +1,4 @@
-// Jobs 14, 16, 17: daily gift and rank, remote settings and update check, notifications, share, rate, analytics.
+// Jobs 14, 15, 16, 17: daily gift and rank, ads and the rewarded chest, remote settings and update check, notifications, share, rate, analytics.
 using System;
 using System.IO;
 using Xunit;
@@ -54,6 +54,21 @@ namespace Game.Tests
             Assert.Contains("SHARE: I'm playing Asterings!", log);
             Assert.Contains("Analytics: Share_MenuOpened", log);
             Assert.Contains("RATE MY APP: review requested", log);
+        }
+    
+        [Fact]
+        public void InterstitialsComeEveryEighthRequestAndTheChestRewardsOnceThenWaits()
+        {
+            var play = Play.FirstRun();
+            play.Do("click English", "click Confirm", "wait 2", "call m_AppController.BTN_MainMenu MainPageState", "wait 3");
+            for (int i = 1; i < 8; i++)
+                Assert.Contains("ShowInterstitialADS = False", play.Do("call AdvertisingManager.ShowInterstitialADS"));
+            Assert.Contains("MoPub: show interstitial", play.Do("call AdvertisingManager.ShowInterstitialADS"));
+            string log = play.Do("click ChestButton", "click \"Watch video\"", "wait 2", "click CollectPrizeButton", "wait 4");
+            Assert.Contains("MoPub: show rewarded", log);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "REWARD USER GIVE GEMS"));
+            Assert.NotEqual("0", play.Get("MyDataManager.playerResources.gems"));
+            Assert.Contains("The chest is not ready yet", play.Do("click ChestButton", "show"));
         }
     }
 }
