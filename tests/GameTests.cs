@@ -46,6 +46,9 @@ namespace Game.Tests
             Assert.Contains("Star03: *", done);
             Assert.Equal("36", p.Get("MyDataManager.playerResources.gems"));
             Assert.Contains("= 36", p.Do("call ObscuredPrefs.GetInt Achievement_TotalGems 0"));
+            Assert.Contains("MoPub: show rewarded", p.Do("click DoubleGems_BTN", "wait 2"));
+            Assert.Contains("not interactable", p.Do("click DoubleGems_BTN", "wait 2"));
+            Assert.Equal("72", p.Get("MyDataManager.playerResources.gems"));
 
             p.Do("click Next_BTN", "wait 3", "click CollectPrizeButton", "wait 5");
             Assert.Contains("LevelLabel: Level 2", p.Do("show"));
