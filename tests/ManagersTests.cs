@@ -38,6 +38,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMandatoryUpdateNoticeOpensTheStoreAndKeepsTheUserOnIt()
+        {
+            string remote = Path.GetTempFileName();
+            File.WriteAllText(remote, "{\"LatestAppReleaseNumber_Android\": 2, \"IsUpdateMandatory_Android\": true}");
+            var play = new Play(remote: remote);
+            play.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 4", "click English", "click Confirm", "wait 2",
+                "call m_AppController.BTN_MainMenu MainPageState", "wait 3");
+            Assert.Contains("OpenURL https://play.google.com", play.Do("click DefaultCollectButton", "wait 3", "key escape", "wait 3"));
+            Assert.Equal("NewContentAvailableState", play.Get("AppStatesManager.currentState"));
+        }
+
+        [Fact]
         public void NotificationsFromTheThirdLaunchShareRateAndAnalytics()
         {
             var play = Play.FirstRun();
