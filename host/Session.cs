@@ -44,10 +44,9 @@ namespace Host
 
         static string FindSrc()
         {
-            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-                if (Directory.Exists(Path.Combine(dir.FullName, "src", "Assets", "Resources"))) return Path.Combine(dir.FullName, "src");
-            for (var dir = new DirectoryInfo(Directory.GetCurrentDirectory()); dir != null; dir = dir.Parent)
-                if (Directory.Exists(Path.Combine(dir.FullName, "src", "Assets", "Resources"))) return Path.Combine(dir.FullName, "src");
+            foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                    if (Directory.Exists(Path.Combine(dir.FullName, "src", "Assets", "Resources"))) return Path.Combine(dir.FullName, "src");
             throw new DirectoryNotFoundException("src/Assets not found");
         }
 
