@@ -1,4 +1,4 @@
-// Jobs 8 and 9: play a level, continue from a checkpoint; the rules they rest on: stars, continue price, unlocks at index 8 and 9.
+// Jobs 8, 9 and 13: play a level, continue from a checkpoint, the unlock notice; the rules they rest on: stars, continue price, unlocks at index 8 and 9.
 using System;
 using System.Globalization;
 using Xunit;
@@ -106,7 +106,13 @@ namespace Game.Tests
             Assert.Contains("Avatar@1", unlocked);
             Assert.DoesNotContain("Planet@1", unlocked);
 
-            p.Do("click Next_BTN", "wait 3", "click DefaultCollectButton", "wait 4", "tap", "trigger LevelCompleteTrigger AvatarVolumeTrigger", "wait 4");
+            string notice = p.Do("click Next_BTN", "wait 3", "show");
+            Assert.Contains("TitleText: Ring unlocked: Nova", notice);
+            Assert.Contains("ItemStringID_Text: Avatar@1", notice);
+            p.Do("click UseNowButton", "wait 4");
+            Assert.Equal("1", p.Get("MyDataManager.playerData.AvatarSlotSelected"));
+            Assert.Equal("1", p.Get("AppStatesManager.gamePageState.SelectedAvatarIndex"));
+            p.Do("tap", "trigger LevelCompleteTrigger AvatarVolumeTrigger", "wait 4");
             unlocked = p.Get("MyDataManager.unlockedContentList.contentList");
             Assert.Contains("Planet@1", unlocked);
             Assert.Contains("PlanetLevel@1_0", unlocked);

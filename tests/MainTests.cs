@@ -77,7 +77,9 @@ namespace Game.Tests
             Assert.Equal("3", p.Get("PlayLevelItemManager.totalStars"));
             Assert.Equal("True", p.Get("PlayLevelItemManager.Star_3.gameObject.activeSelf"));
 
-            Assert.Contains("GemsToUnlock: 100", p.Do("click UnlockLevelButton", "wait 1", "show"));
+            string window = p.Do("click UnlockLevelButton", "wait 1", "show");
+            Assert.Contains("GemsToUnlock: 100", window);
+            Assert.Contains("Unlock level 2 now with gems.", window);
             Assert.Equal(2, Count(p.Do("click UnlockButton", "wait 4", "show"), "[PlayLevelButton]"));
             p.Do("call LevelSelectSceneController.PlayLevel_BTN 1", "wait 1");
             Assert.Equal("GamePageState", p.Get("AppStatesManager.currentState"));

@@ -73,6 +73,9 @@ namespace Game.Tests
             p.Do("call m_AppController.OpenSettingsScene", "wait 2", "call mSoundsManager.PlayAppSound Coin1");
             Assert.Equal("True", p.Get("mSoundsManager.isMusicPlaying"));
             Assert.Equal("True", p.Get("mSoundsManager.Coin1.isPlaying"));
+            // Stopped and started again within a track: one loop goes on, and its first track plays its whole length.
+            p.Do("call mSoundsManager.StopMusic", "call mSoundsManager.PlayMusic", "wait 0.9");
+            Assert.Equal("True", p.Get("mSoundsManager.MenuMusicSource00.isPlaying"));
             Assert.Contains("Haptic HeavyImpact", p.Do("call HapticSystemInternalManager.DoFeedback ImpactHeavy false"));
             string off = p.Do("click HapticOFF_BTN", "call HapticSystemInternalManager.DoFeedback ImpactHeavy false",
                 "call HapticSystemInternalManager.DoFeedback DefaultVibration true");

@@ -15,6 +15,7 @@ namespace Game.Tests
             log = play.Do("alert ACCEPT", "wait 4");
             Assert.Contains("UnlockedContent: stringToSave[0]: PlanetLevel@0_0", log);
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.Data, "PlayerData.dat")));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.Data, "PlanetsStatsData.dat")));
             Assert.Equal("LanguageSelectState", play.Get("AppStatesManager.currentState"));
         }
     }

@@ -53,6 +53,7 @@ public class MyDataManager : MonoBehaviour
         LoadUnlockedContentListData();
         LoadPlayerResources();
         LoadHighScore();
+        LoadPlanetsStats();
         LoadNewContentsAvailableList();
     }
 

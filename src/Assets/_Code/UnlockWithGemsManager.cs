@@ -132,7 +132,7 @@ public class UnlockWithGemsManager : MonoBehaviour
                 LevelToUnlockIndex = levelToUnlockIndex;
                 TitleText_TMP.text = MyLocalizedStrings.current.GetLocalizedString("labelUnlockLevel").ToUpper();
                 Description = MyLocalizedStrings.current.GetLocalizedString("UnlockInstructionsLevel");
-                Description = Description.Replace("@", LevelToUnlockIndex.ToString());
+                Description = Description.Replace("@", (LevelToUnlockIndex + 1).ToString());
 
                 DescriptionText_TMP.text = Description;
                 DescriptionText_TMP.gameObject.SetActive(true);

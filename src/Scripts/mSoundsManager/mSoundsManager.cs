@@ -29,6 +29,7 @@ public class mSoundsManager : MonoBehaviour
 
     bool isMusicPlaying;
     int actualLoop, actualSource;
+    Coroutine musicLoop;
 
     void Awake()
     {
@@ -98,14 +99,14 @@ public class mSoundsManager : MonoBehaviour
     public void PlayMusic() {
         if (!isMusicPlaying) {
             isMusicPlaying = true;
-            StartCoroutine (musicLoopProcess());
+            musicLoop = StartCoroutine (musicLoopProcess());
         }
     }
 
     public void StopMusic() {
         if (isMusicPlaying) {
             isMusicPlaying = false;
-            StopCoroutine(musicLoopProcess());
+            StopCoroutine(musicLoop);
             MenuMusicSource00.Stop();
             MenuMusicSource01.Stop();
             MenuMusicSource02.Stop();

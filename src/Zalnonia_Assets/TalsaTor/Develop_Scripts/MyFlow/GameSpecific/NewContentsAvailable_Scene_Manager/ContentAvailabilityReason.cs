@@ -1,1 +1,1 @@
-public enum ContentAvailabilityReason { Unlocked, GenericNotifyUser, ContentIsNewAppContent, RemoteNews }
+public enum ContentAvailabilityReason { Unlocked, GenericNotifyUser, RemoteNews, ContentIsNewAppContent = Unlocked }
