@@ -43,6 +43,7 @@ namespace Host
             Set(controller, "CubeBoxTop", Obj("CubeBoxTop", typeof(MeshRenderer)));
             Set(controller, "CubeBoxBottom", Obj("CubeBoxBottom", typeof(MeshRenderer)));
             Obj("MidGroundEnabler", typeof(MidGroundEnabler));
+            Obj("FPSManager", typeof(FPSManager));
             Obj("IceSnowManager", typeof(IceSnowManager));
 
             // The ring: its collider object is "RingContainer" (as the jelly and the snow check); the triggers are its children.

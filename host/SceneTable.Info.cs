@@ -14,7 +14,6 @@ namespace Host
                 Set(itineraries, "ItinerariFileNames", new List<string> { "ITIN01", "ITIN02" });
             if (go.GetComponent<InfoCircleListController>() is InfoCircleListController list)
                 Set(list, "CategoryButtonPrefab", Prefab("CategoryButton", typeof(InfoCircleCategoryButton)));
-            PlaceGraphics(go);
         }
     }
 }

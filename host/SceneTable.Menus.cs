@@ -106,19 +106,6 @@ namespace Host
                 }
         }
 
-        // Graphics components of the game scene placed with `add`: the camera renders to the game texture; the color effect sits beside its switch.
-        static void PlaceGraphics(GameObject go)
-        {
-            if (go.GetComponent<DynamicQualitySystemManager>() is DynamicQualitySystemManager quality)
-            {
-                RenderTexture texture = Named<RenderTexture>("GameTexture");
-                Set(quality, "GameTexture", texture);
-                Comp<Camera>("MainGameCamera", go).targetTexture = texture;
-                Set(quality, "MainGameCamera", go.GetComponentInChildren<Camera>());
-            }
-            if (go.GetComponent<AmplifyColorDisableOnUnsupported>() != null) go.AddComponent<AmplifyColorEffect>();
-        }
-
         static void SettingsOption(SettingsSceneController controller, GameObject parent, string name, string label, Action onClick)
         {
             Button button = Btn(parent, name, onClick);

@@ -73,10 +73,11 @@ namespace Game.Tests
             Assert.Contains("CanRestartWithAds: OK", p.Do("collide CubeCake RingContainer", "wait 2", "click RestartWithADS_BTN", "wait 3"));
             string over = p.Do("tap", "wait 1", "collide CubeCake RingContainer", "wait 8", "show");
             Assert.DoesNotContain("ContinueTitle", over);
-            Assert.Contains("CompletedValue: ", over);
+            Assert.Contains("CompletedValue: 20.12%", over);
             Assert.Contains("[Retry_BTN]", over);
             p.Do("click Home_BTN", "wait 3");
-            Assert.NotEqual("GamePageState", p.Get("AppStatesManager.currentState"));
+            Assert.Equal("NewContentAvailableState", p.Get("AppStatesManager.currentState"));
+            Assert.Contains("{type: Achievement, IDArray: [0], Content_Params: Deaths3", p.Get("MyDataManager.newContentsAvailableList.contentList"));
         }
 
         // Stars: below 32% of the level's gems one, below all of them two. The continue costs the player's rank times the step.

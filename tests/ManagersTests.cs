@@ -76,10 +76,12 @@ namespace Game.Tests
             for (int i = 1; i < 8; i++)
                 Assert.Contains("ShowInterstitialADS = False", play.Do("call AdvertisingManager.ShowInterstitialADS"));
             Assert.Contains("MoPub: show interstitial", play.Do("call AdvertisingManager.ShowInterstitialADS"));
-            string log = play.Do("click ChestButton", "click \"Watch video\"", "wait 2", "click CollectPrizeButton", "wait 4");
+            string log = play.Do("click ChestButton", "click \"Watch video\"", "wait 2");
             Assert.Contains("MoPub: show rewarded", log);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "REWARD USER GIVE GEMS"));
-            Assert.NotEqual("0", play.Get("MyDataManager.playerResources.gems"));
+            string prize = System.Text.RegularExpressions.Regex.Match(play.Get(Notices), @"GemGiftBox, IDArray: \[1, (\d+), 0\]").Groups[1].Value;
+            play.Do("click CollectPrizeButton", "wait 4");
+            Assert.Equal(prize, play.Get("MyDataManager.playerResources.gems"));
             Assert.Contains("The chest is not ready yet", play.Do("click ChestButton", "show"));
         }
     }

@@ -87,21 +87,31 @@ namespace Game.Tests
         public void SlowFramesLowerTheResolutionAndThePresetWhileOrientationReachesTheDeviceAdaptation()
         {
             var p = new Play(frame: 0.1f);
-            p.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 4", "add DynamicQualitySystemManager");
-            Assert.Equal("High", p.Get("DynamicQualitySystemManager.ActualQualityLevel"));
-            p.Do("call DynamicQualitySystemManager.ResetAverageAndRestart", "wait 3");
-            Assert.Equal("0.55", p.Get("DynamicQualitySystemManager.ActualResolutionMultiplier"));
-            p.Do("wait 10");
-            Assert.Equal("0.4", p.Get("DynamicQualitySystemManager.ActualResolutionMultiplier"));
-            Assert.Equal("LowestQuality", p.Get("AppSettingsGeneralManager.currentQualitySetup"));
-            p.Do("add MidGroundEnabler", "add ParallaxGroundManager", "add FPSManager", "wait 3.5");
-            Assert.Equal("False", p.Get("MidGroundEnabler.MidGroundObj.activeSelf"));
-            Assert.Equal("False", p.Get("ParallaxGroundManager.ParallaxContainer.activeSelf"));
-            Assert.Contains("no active AmplifyColorEffect", p.Do("add AmplifyColorDisableOnUnsupported", "get AmplifyColorEffect.enabled"));
-            Assert.Contains("ActualFrameTime: 0.1", p.Do("get FPSManager.averageFPS.text"));
+            p.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 4");
+            Assert.Equal("1920", p.Get("DeviceAdaptationSystemManager.SafeYmax"));
             p.Do("call m_AppController.OpenSettingsScene", "wait 2", "click OrientationLandscape_BTN", "wait 1.5");
             Assert.Equal("Horizontal", p.Get("DeviceAdaptationSystemManager.mInternalDeviceOrientation"));
             Assert.Equal("0", p.Get("DeviceAdaptationSystemManager.SafeYmax"));
+
+            p.Do("call m_AppController.BTN_MainMenu MainPageState", "wait 2", "click PlayButton", "wait 3");
+            Assert.Equal("0.55", p.Get("DynamicQualitySystemManager.ActualResolutionMultiplier"));
+            Assert.Equal("True", p.Get("MidGroundEnabler.MidGroundObj.activeSelf"));
+            Assert.Equal("True", p.Get("AmplifyColorEffect.enabled"));
+            p.Do("click TapToContinue_BTN", "click TapToContinue_BTN", "tap", "wait 2");
+            Assert.Equal("0.4", p.Get("DynamicQualitySystemManager.ActualResolutionMultiplier"));
+            p.Do("wait 4");
+            Assert.Equal("LowestQuality", p.Get("AppSettingsGeneralManager.currentQualitySetup"));
+            Assert.Contains("ActualFrameTime: 0.1", p.Do("get FPSManager.averageFPS.text"));
+            p.Do("collide CubeCake RingContainer", "wait 8", "click Retry_BTN", "wait 3");
+            Assert.Equal("False", p.Get("ParallaxGroundManager.ParallaxContainer.activeSelf"));
+
+            // Leaving the game gives the user's preset back; the lowest one chosen in settings turns the midground and the color effect off.
+            p.Do("collide CubeCake RingContainer", "wait 8", "click Home_BTN", "wait 3");
+            Assert.Equal("HighQuality", p.Get("AppSettingsGeneralManager.currentQualitySetup"));
+            p.Do("call m_AppController.OpenSettingsScene", "wait 2", "click QualitySettingsBTN_Low",
+                "call m_AppController.BTN_MainMenu MainPageState", "wait 2", "click PlayButton", "wait 3");
+            Assert.Equal("False", p.Get("MidGroundEnabler.MidGroundObj.activeSelf"));
+            Assert.Contains("no active AmplifyColorEffect", p.Do("get AmplifyColorEffect.enabled"));
         }
     }
 }

@@ -94,7 +94,6 @@ namespace DG.Tweening
         static DOTween()
         {
             EngineHost.TweenUpdate += Update;
-            EngineHost.ResetHook += () => tweens.Clear();
         }
 
         static void Update()

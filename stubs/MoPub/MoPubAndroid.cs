@@ -19,7 +19,6 @@ public class MoPubAndroid : MoPubBase
 
     static MoPubAndroid()
     {
-        EngineHost.ResetHook += () => { IsSdkInitialized = false; consent = Consent.Status.Unknown; bannersShown.Clear(); nextFrame = null; };
         EngineHost.TweenUpdate += () =>
         {
             var pending = nextFrame;

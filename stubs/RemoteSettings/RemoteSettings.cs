@@ -21,7 +21,6 @@ namespace UnityEngine
 
         static RemoteSettings()
         {
-            EngineHost.ResetHook += () => { values = null; updated = null; startupRaised = false; };
             EngineHost.TweenUpdate += () =>
             {
                 if (startupRaised || updated == null) return;

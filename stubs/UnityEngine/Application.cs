@@ -19,8 +19,6 @@ namespace UnityEngine
             persistentDataPath = persistent;
             streamingAssetsPath = streaming;
             resourcesPath = resources;
-            systemLanguage = SystemLanguage.English;
-            targetFrameRate = -1;
         }
     }
 }

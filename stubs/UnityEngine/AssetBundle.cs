@@ -72,6 +72,5 @@ namespace UnityEngine
             destroyedFlag = true;
         }
 
-        internal static void Reset() => loaded.Clear();
     }
 }

@@ -143,6 +143,5 @@ namespace UnityEngine
             running.RemoveAll(c => c.done);
         }
 
-        internal static void Clear() => running.Clear();
     }
 }

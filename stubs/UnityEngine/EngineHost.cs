@@ -21,7 +21,6 @@ namespace UnityEngine
         public static bool Building { get; set; }
         public static bool QuitRequested { get; internal set; }
         public static event Action TweenUpdate;
-        public static event Action ResetHook;
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
@@ -39,27 +38,6 @@ namespace UnityEngine
 
         public static void Reset(string persistentDataPath, string streamingAssetsPath, string resourcesPath)
         {
-            ResetHook?.Invoke();
-            objects.Clear();
-            components.Clear();
-            loadedScenes.Clear();
-            activeScene = buildingScene = keptScene = null;
-            sceneOps.Clear();
-            destroys.Clear();
-            Scenes.Clear();
-            Coroutine.Clear();
-            InvokeTimer.Clear();
-            SceneManager.Reset();
-            AssetBundle.Reset();
-            Time.Reset();
-            Input.Reset();
-            Screen.Reset();
-            Physics.Reset();
-            Random.InitState(0);
-            Debug.unityLogger.logEnabled = true;
-            fixedAccumulator = 0;
-            Building = false;
-            QuitRequested = false;
             Application.Reset(persistentDataPath, streamingAssetsPath, resourcesPath);
             PlayerPrefs.Load();
         }

@@ -21,13 +21,6 @@ namespace UnityEngine
             queued = new HashSet<string>();
         }
 
-        internal static void Reset()
-        {
-            queued.Clear();
-            down.Clear();
-            up.Clear();
-        }
-
         static string Name(KeyCode key) => key.ToString().ToLowerInvariant();
 
         public static bool GetKeyDown(string name) => down.Contains(name.ToLowerInvariant());

@@ -36,6 +36,5 @@ namespace UnityEngine
             timers.RemoveAll(t => t.cancelled);
         }
 
-        internal static void Clear() => timers.Clear();
     }
 }

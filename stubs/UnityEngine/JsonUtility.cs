@@ -5,29 +5,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
 {
     public static class JsonUtility
     {
-        public static string ToJson(object obj)
-        {
-            var sb = new StringBuilder();
-            WriteObject(sb, obj);
-            return sb.ToString();
-        }
-
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
-        public static object FromJson(string json, Type type)
-        {
-            object obj = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : New(type);
-            FromJsonOverwrite(json, obj);
-            return obj;
-        }
-
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             using JsonDocument doc = JsonDocument.Parse(json);
@@ -91,49 +74,6 @@ namespace UnityEngine
             object obj = current ?? New(t);
             Fill(v, obj);
             return obj;
-        }
-
-        static void WriteObject(StringBuilder sb, object obj)
-        {
-            sb.Append('{');
-            bool first = true;
-            foreach (FieldInfo f in Fields(obj.GetType()))
-            {
-                if (!first) sb.Append(',');
-                first = false;
-                sb.Append(JsonSerializer.Serialize(f.Name)).Append(':');
-                Write(sb, f.GetValue(obj), f.FieldType);
-            }
-            sb.Append('}');
-        }
-
-        static void Write(StringBuilder sb, object value, Type t)
-        {
-            switch (value)
-            {
-                case Object o: sb.Append("{\"instanceID\":").Append(o == null ? 0 : o.GetInstanceID()).Append('}'); return;
-                case null when typeof(Object).IsAssignableFrom(t): sb.Append("{\"instanceID\":0}"); return;
-                case null when t == typeof(string): sb.Append("\"\""); return;
-                case null when t.IsArray || IsList(t): sb.Append("[]"); return;
-                case null: WriteObject(sb, New(t)); return;
-                case string s: sb.Append(JsonSerializer.Serialize(s)); return;
-                case bool b: sb.Append(b ? "true" : "false"); return;
-                case Enum _: sb.Append(Convert.ToInt64(value, CultureInfo.InvariantCulture)); return;
-                case float f: sb.Append(f.ToString("R", CultureInfo.InvariantCulture)); return;
-                case double d: sb.Append(d.ToString("R", CultureInfo.InvariantCulture)); return;
-                case IList list:
-                    Type item = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                    sb.Append('[');
-                    for (int i = 0; i < list.Count; i++)
-                    {
-                        if (i > 0) sb.Append(',');
-                        Write(sb, list[i], item);
-                    }
-                    sb.Append(']');
-                    return;
-            }
-            if (t.IsPrimitive) sb.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
-            else WriteObject(sb, value);
         }
     }
 }

@@ -59,15 +59,5 @@ namespace UnityEngine
                         if (c is T t) return t;
             return null;
         }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var found = new List<T>();
-            foreach (GameObject go in EngineHost.LiveObjects())
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is T t) found.Add(t);
-            return found.ToArray();
-        }
     }
 }

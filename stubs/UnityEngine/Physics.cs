@@ -6,7 +6,5 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
-        internal static void Reset() => gravity = new Vector3(0f, -9.81f, 0f);
     }
 }

@@ -9,11 +9,11 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width, height;
-        public static float dpi;
-        public static bool fullScreen;
+        public static int width = 1080, height = 1920;
+        public static float dpi = 420f;
+        public static bool fullScreen = true;
         static Rect? safe;
-        static ScreenOrientation requested, device;
+        static ScreenOrientation requested = ScreenOrientation.AutoRotation, device = ScreenOrientation.Portrait;
 
         public static Rect safeArea { get => safe ?? new Rect(0, 0, width, height); set => safe = value; }
 
@@ -38,17 +38,6 @@ namespace UnityEngine
         {
             bool landscape = o == ScreenOrientation.LandscapeLeft || o == ScreenOrientation.LandscapeRight;
             if (landscape != width > height) (width, height) = (height, width);
-        }
-
-        internal static void Reset()
-        {
-            width = 1080;
-            height = 1920;
-            dpi = 420f;
-            fullScreen = true;
-            safe = null;
-            requested = ScreenOrientation.AutoRotation;
-            device = ScreenOrientation.Portrait;
         }
     }
 }

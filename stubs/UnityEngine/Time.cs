@@ -13,21 +13,9 @@ namespace UnityEngine
         public static float deltaTime => inFixedStep ? fixedDeltaTime : delta;
         public static float smoothDeltaTime => delta;
         public static float unscaledTime => (float)unscaled;
-        public static float unscaledDeltaTime => unscaledDelta;
-        public static float realtimeSinceStartup => (float)unscaled;
         public static float fixedTime => (float)fixedClock;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount => frames;
         public static float timeScale { get => scale; set => scale = value < 0f ? 0f : value; }
-
-        internal static void Reset()
-        {
-            scaled = unscaled = fixedClock = 0;
-            delta = unscaledDelta = 0f;
-            frames = 0;
-            inFixedStep = false;
-            scale = 1f;
-            fixedDeltaTime = 0.02f;
-        }
     }
 }

@@ -40,17 +40,6 @@ namespace VoxelBusters.NativePlugins
 
         static int transactions;
 
-        static Billing()
-        {
-            EngineHost.ResetHook += () =>
-            {
-                DidFinishRequestForBillingProductsEvent = null;
-                DidFinishProductPurchaseEvent = null;
-                DidFinishRestoringPurchasesEvent = null;
-                transactions = 0;
-            };
-        }
-
         public void RequestForBillingProducts(List<BillingProduct> products)
         {
             DidFinishRequestForBillingProductsEvent?.Invoke((products ?? new List<BillingProduct>()).ToArray(), null);

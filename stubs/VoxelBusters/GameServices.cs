@@ -60,11 +60,6 @@ namespace VoxelBusters.NativePlugins
 
         public LocalUser LocalUser { get; } = new LocalUser();
 
-        public GameServices()
-        {
-            EngineHost.ResetHook += () => { scores.Clear(); progress.Clear(); LocalUser.IsAuthenticated = false; };
-        }
-
         public bool IsAvailable() => true;
 
         public Leaderboard CreateLeaderboardWithGlobalID(string globalID) => new Leaderboard(globalID);

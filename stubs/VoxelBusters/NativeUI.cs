@@ -10,11 +10,6 @@ namespace VoxelBusters.NativePlugins.UI
         static string[] openButtons;
         static Action<string> openCallback;
 
-        static NativeUI()
-        {
-            EngineHost.ResetHook += () => { openButtons = null; openCallback = null; };
-        }
-
         public void ShowAlertDialogWithMultipleButtons(string title, string message, string[] buttons, Action<string> onCompletion)
         {
             openButtons = buttons ?? new string[0];

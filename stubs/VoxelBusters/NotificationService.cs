@@ -38,11 +38,6 @@ namespace VoxelBusters.NativePlugins
     {
         static readonly List<CrossPlatformNotification> scheduled = new List<CrossPlatformNotification>();
 
-        public NotificationService()
-        {
-            EngineHost.ResetHook += () => scheduled.Clear();
-        }
-
         public void RegisterNotificationTypes(NotificationType types) { }
 
         public string ScheduleLocalNotification(CrossPlatformNotification notification)

@@ -12,8 +12,6 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        static Advertisement() => EngineHost.ResetHook += () => isInitialized = false;
-
         public static bool isSupported => true;
         public static bool isInitialized { get; private set; }
 

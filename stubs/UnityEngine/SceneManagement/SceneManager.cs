@@ -21,14 +21,6 @@ namespace UnityEngine.SceneManagement
         public string name => data?.name;
         public bool isLoaded => data != null && data.loaded;
 
-        public GameObject[] GetRootGameObjects()
-        {
-            var roots = new List<GameObject>();
-            foreach (GameObject go in EngineHost.LiveObjects())
-                if (go.sceneData == data && go.transform.parent is null) roots.Add(go);
-            return roots.ToArray();
-        }
-
         public bool Equals(Scene other) => ReferenceEquals(data, other.data);
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => data?.GetHashCode() ?? 0;
@@ -39,8 +31,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene() => new Scene(EngineHost.activeScene);
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(sceneName, mode);
@@ -81,8 +71,6 @@ namespace UnityEngine.SceneManagement
                 catch (Exception e) { Life.LogException(e); }
             }
         }
-
-        internal static void Reset() => sceneLoaded = null;
 
         internal static string ShortName(string path) =>
             path.EndsWith(".unity", StringComparison.OrdinalIgnoreCase) ? Path.GetFileNameWithoutExtension(path) : path;
