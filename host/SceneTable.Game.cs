@@ -109,6 +109,7 @@ namespace Host
             Set(gameOver, "BTNRetryText", Btn(over, "Retry_BTN", controller.RestartLevel_BTN).GetComponentInChildren<Text>());
             Set(gameOver, "BTNHomeText", Btn(over, "Home_BTN", controller.GoHome_BTN).GetComponentInChildren<Text>());
             Btn(over, "Back_BTN", controller.GoBack_BTN, "<");
+            Btn(over, "Share_BTN", gameOver.BTN_Share);
 
             GameObject completed = Obj("LevelCompletedCanvas", typeof(Canvas), typeof(LevelCompletedCanvasManager));
             var done = completed.GetComponent<LevelCompletedCanvasManager>();
@@ -125,6 +126,7 @@ namespace Host
             Set(done, "BTNRetryText", Btn(completed, "CompletedRetry_BTN", controller.RestartLevel_BTN).GetComponentInChildren<Text>());
             Set(done, "BTNNextText", Btn(completed, "Next_BTN", controller.PlayNextLevel_BTN).GetComponentInChildren<Text>());
             Set(done, "DuobleGemsWithAD_Button", Btn(completed, "DoubleGems_BTN", done.DoubleGemsWithAD_BTN, "x2"));
+            Btn(completed, "CompletedShare_BTN", done.BTN_Share);
 
             var record = Comp<NewRecordCanvasManager>("NewRecordCanvasManager");
             GameObject recordCanvas = Obj("NewRecordCanvas", record.gameObject, null, typeof(Canvas));

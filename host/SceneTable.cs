@@ -70,15 +70,25 @@ namespace Host
             Child(app, "m_SceneManager", typeof(m_SceneManager));
             Child(app, "CanvasLoader", typeof(Canvas), typeof(CanvasGroup), typeof(mLoaderAnimator));
 
+            // The general menu lies over the bottom menu: while it is open, its buttons are the ones reached.
+            GameObject general = Child(app, "GeneralMenu", typeof(GeneralMenuManager));
+            var generalMenu = general.GetComponent<GeneralMenuManager>();
+            Canvas generalCanvas = Comp<Canvas>("GeneralCanvas", general);
+            Set(generalMenu, "GeneralCanvas", generalCanvas);
+            Set(generalMenu, "MeowButton", Btn(generalCanvas.gameObject, "MeowButton", generalMenu.BTN_Meow));
+            Btn(generalCanvas.gameObject, "BTN_Share", generalMenu.BTN_Share);
+            Btn(generalCanvas.gameObject, "BTN_Rate", generalMenu.BTN_Rate);
+            Btn(generalCanvas.gameObject, "BTN_Achievements", generalMenu.BTN_Achievements);
+            Btn(generalCanvas.gameObject, "BTN_Leaderboards", generalMenu.BTN_Leaderboards);
+            Btn(generalCanvas.gameObject, "BTN_Settings", generalMenu.BTN_Settings);
+            Btn(generalCanvas.gameObject, "Close_BTN", generalMenu.Close_BTN);
+
             GameObject bottom = Child(app, "BottomMenu", typeof(BottomMenuManager));
             var menu = bottom.GetComponent<BottomMenuManager>();
             Set(menu, "BTN_Shop", Btn(bottom, "BTN_Shop", () => controller.BTN_MainMenu("ShopPageState")));
             Set(menu, "BTN_Leaderboards", Btn(bottom, "BTN_Leaderboards", () => controller.BTN_MainMenu("LeaderboardsPageState")));
             Set(menu, "BTN_Social", Btn(bottom, "BTN_Social", controller.BTN_OpenGeneralMenu));
             Set(menu, "BTN_Settings", Btn(bottom, "BTN_Settings", controller.OpenSettingsScene));
-
-            GameObject general = Child(app, "GeneralMenu", typeof(GeneralMenuManager));
-            Set(general.GetComponent<GeneralMenuManager>(), "GeneralCanvas", Comp<Canvas>("GeneralCanvas", general));
 
             GameObject window = Child(app, "MessageWindow", typeof(MessageWindow), typeof(Animator), typeof(CanvasGroup));
             GameObject buttonPrefab = Prefab("messageWindow_BTN", typeof(Button));

@@ -63,7 +63,7 @@ namespace Host
                 {
                     case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "call": Call(words[1], words.Skip(2).ToArray()); break;
-                    case "click": Click(rest); break;
+                    case "click": Click(rest); Frames(1); break;
                     case "key": EngineHost.KeyDown(words[1].ToLowerInvariant()); Frames(2); break;
                     case "tap": EngineHost.KeyDown("space"); Frames(2); break;
                     case "alert":
@@ -117,11 +117,11 @@ namespace Host
 
         static IEnumerable<GameObject> Active() => EngineHost.LiveObjects().Where(g => g.activeInHierarchy);
 
-        // What the screen shows: active and not under a disabled Canvas.
+        // What the screen shows: active, not under a disabled Canvas nor in a message window that its animation has closed.
         static IEnumerable<GameObject> Visible() => Active().Where(g =>
         {
             for (Transform t = g.transform; t != null; t = t.parent)
-                if (t.GetComponent<Canvas>() is Canvas c && !c.enabled) return false;
+                if (t.GetComponent<Canvas>() is Canvas c && !c.enabled || t.GetComponent<MessageWindow>() is MessageWindow w && !w.IsOpen) return false;
             return true;
         });
 

@@ -62,7 +62,7 @@ namespace Game.Tests
             string log = play.Do("wait 5");
             Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), log);
             Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(2).ToString("yyyy-MM-dd") + " ", log);
-            log = play.Do("call m_AppController.BTN_OpenGeneralMenu", "wait 1", "call GeneralMenuManager.BTN_Share", "wait 1", "call GeneralMenuManager.BTN_Rate");
+            log = play.Do("call m_AppController.BTN_OpenGeneralMenu", "wait 1", "click BTN_Share", "wait 1", "click BTN_Rate");
             Assert.Contains("SHARE: I'm playing Asterings!", log);
             Assert.Contains("Analytics: Share_MenuOpened", log);
             Assert.Contains("RATE MY APP: review requested", log);
@@ -79,6 +79,7 @@ namespace Game.Tests
             string log = play.Do("click ChestButton", "click \"Watch video\"", "wait 2");
             Assert.Contains("MoPub: show rewarded", log);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "REWARD USER GIVE GEMS"));
+            Assert.Contains("no active button Watch video", play.Do("click \"Watch video\""));
             string prize = System.Text.RegularExpressions.Regex.Match(play.Get(Notices), @"GemGiftBox, IDArray: \[1, (\d+), 0\]").Groups[1].Value;
             play.Do("click CollectPrizeButton", "wait 4");
             Assert.Equal(prize, play.Get("MyDataManager.playerResources.gems"));

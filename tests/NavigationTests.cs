@@ -12,15 +12,15 @@ namespace Game.Tests
             p.Do("click English", "click Confirm", "wait 2", "call m_AppController.BTN_MainMenu MainPageState", "wait 3", "click BTN_Shop", "wait 3");
             Assert.Equal("ShopPageState", p.Get("AppStatesManager.currentState"));
             Assert.Contains("scenes: ShopScene", p.Do("show"));
-            p.Do("call m_AppController.BTN_OpenGeneralMenu", "wait 1", "call GeneralMenuManager.BTN_Settings", "wait 3");
+            p.Do("call m_AppController.BTN_OpenGeneralMenu", "wait 1", "click BTN_Settings", "wait 3");
             Assert.Equal("AppSettingsState", p.Get("AppStatesManager.currentState"));
             p.Do("key escape", "wait 3");
             Assert.Equal("ShopPageState", p.Get("AppStatesManager.currentState"));
             p.Do("key escape", "wait 3");
             Assert.Equal("MainPageState", p.Get("AppStatesManager.currentState"));
             Assert.Contains("MessageTextUI: Do you want to quit Asterings?", p.Do("key escape", "wait 1", "show"));
-            p.Do("click Cancel", "wait 1");
-            Assert.Equal("MainPageState", p.Get("AppStatesManager.currentState"));
+            Assert.Contains("no active button Quit", p.Do("click Cancel", "wait 1", "click Quit"));
+            Assert.False(p.Session.Quit);
             p.Do("call ArcadeScoreManager.AddAchievementsScore 1500", "call m_AppController.BTN_MainMenu AchievementsPageState", "wait 3");
             Assert.Equal("NewContentAvailableState", p.Get("AppStatesManager.currentState"));
             p.Do("click CollectPrizeButton", "wait 4");

@@ -48,7 +48,7 @@ namespace Game.Tests
             Assert.Equal("0", p.Get("AppStatesManager.shopPageState.ExternalTransactionsList.Count"));
         }
 
-        static readonly string[] ThreeMeows = { "call GeneralMenuManager.BTN_Meow", "wait 2.1", "call GeneralMenuManager.BTN_Meow", "wait 2.1", "call GeneralMenuManager.BTN_Meow" };
+        static readonly string[] ThreeMeows = { "call m_AppController.BTN_OpenGeneralMenu", "click MeowButton", "wait 2.1", "click MeowButton", "wait 2.1", "click MeowButton" };
 
         [Fact]
         public void ThreeMeowsGainTheAchievementOnceReportedQueuedAndListedWithTheLockedOnes()
