@@ -76,6 +76,12 @@ namespace Game.Tests
             for (int i = 1; i < 8; i++)
                 Assert.Contains("ShowInterstitialADS = False", play.Do("call AdvertisingManager.ShowInterstitialADS"));
             Assert.Contains("MoPub: show interstitial", play.Do("call AdvertisingManager.ShowInterstitialADS"));
+            // The next one loads while this one is shown, and comes at the new count: the step and its random offset.
+            int next = 8 + int.Parse(play.Get("AdvertisingManager.interstitialRandomOffset"));
+            play.Do("wait 1");
+            for (int i = 1; i < next; i++)
+                Assert.Contains("ShowInterstitialADS = False", play.Do("call AdvertisingManager.ShowInterstitialADS"));
+            Assert.Contains("MoPub: show interstitial", play.Do("call AdvertisingManager.ShowInterstitialADS"));
             string log = play.Do("click ChestButton", "click \"Watch video\"", "wait 2");
             Assert.Contains("MoPub: show rewarded", log);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "REWARD USER GIVE GEMS"));

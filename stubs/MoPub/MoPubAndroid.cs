@@ -1,4 +1,4 @@
-// Stand-in for the MoPub SDK (MoPubAndroid): ads load at once and, when shown, raise shown / reward / closed events; the SDK initializes on the next frame; what is shown is printed.
+// Stand-in for the MoPub SDK (MoPubAndroid): the SDK initializes and requested ads load on the next frame, as over the network; shown ads raise shown / reward / closed events; what is shown is printed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -74,7 +74,7 @@ public class MoPubAndroid : MoPubBase
 
     public static void RequestInterstitialAd(string adUnitId, string keywords = "", string userDataKeywords = "")
     {
-        MoPubManager.InterstitialLoaded(adUnitId);
+        nextFrame += () => MoPubManager.InterstitialLoaded(adUnitId);
     }
 
     public static void ShowInterstitialAd(string adUnitId)
@@ -86,7 +86,7 @@ public class MoPubAndroid : MoPubBase
 
     public static void RequestRewardedVideo(string adUnitId)
     {
-        MoPubManager.RewardedVideoLoaded(adUnitId);
+        nextFrame += () => MoPubManager.RewardedVideoLoaded(adUnitId);
     }
 
     public static List<Reward> GetAvailableRewards(string adUnitId) => new List<Reward>();
