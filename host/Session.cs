@@ -72,6 +72,8 @@ namespace Host
                         break;
                     case "trigger": Physics(words[1], words[2], words.Count > 3 && words[3] == "exit" ? "OnTriggerExit" : "OnTriggerEnter"); break;
                     case "collide": Physics(words[1], words[2], "OnCollisionEnter"); break;
+                    case "pause": EngineHost.Pause(true); Frames(1); break;
+                    case "resume": EngineHost.Pause(false); Frames(1); break;
                     case "add": Add(words[1]); break;
                     case "show": Show(); break;
                     case "get": Get(words[1]); break;

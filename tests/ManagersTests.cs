@@ -13,9 +13,7 @@ namespace Game.Tests
         public void DailyGiftComesOnceADayWithItsMultiplierAndARankUpQueuesAPrize()
         {
             var play = Play.FirstRun();
-            play.Do("call PlayerPrefs.SetString Gift_DateTimeLastDailyGiftGet " + DateTime.UtcNow.AddDays(-1).ToBinary());
-            play = play.Restart();
-            play.Do("wait 5");
+            play.Do("pause", "call PlayerPrefs.SetString Gift_DateTimeLastDailyGiftGet " + DateTime.UtcNow.AddDays(-1).ToBinary(), "wait 10", "resume", "wait 4");
             Assert.Equal("[{type: GemGiftBox, IDArray: [0, 90, 2], Content_Params: , Reason: Unlocked}]", play.Get(Notices));
             play = play.Restart();
             play.Do("wait 5", "call ArcadeScoreManager.AddAchievementsScore 1500");
@@ -50,18 +48,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NotificationsFromTheThirdLaunchShareRateAndAnalytics()
+        public void NotificationsFromTheThirdCountedLaunchOrResumeShareRateAndAnalytics()
         {
-            var play = Play.FirstRun();
-            for (int launch = 1; launch < 3; launch++)
-            {
-                play = play.Restart();
-                Assert.DoesNotContain("Notification scheduled", play.Do("wait 5"));
-            }
+            // A start counts twice: at its start and at its first resume.
+            var play = new Play();
+            Assert.DoesNotContain("Notification scheduled", play.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 5"));
             play = play.Restart();
             string log = play.Do("wait 5");
             Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), log);
             Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(2).ToString("yyyy-MM-dd") + " ", log);
+            Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), play.Do("pause", "wait 1", "resume"));
             log = play.Do("call m_AppController.BTN_OpenGeneralMenu", "wait 1", "click BTN_Share", "wait 1", "click BTN_Rate");
             Assert.Contains("SHARE: I'm playing Asterings!", log);
             Assert.Contains("Analytics: Share_MenuOpened", log);

@@ -77,7 +77,9 @@ namespace Game.Tests
             p.Do(ThreeMeows);
             p.Do("wait 3", "click CollectPrizeButton", "wait 3");
             string total = p.Do("call ArcadeScoreManager.GetTotalScore").Split(" = ")[1].Trim();
-            Assert.Contains("New score= " + total, p.Do("call ArcadeScoreManager.CheckGameServiceSyncWithLeaderboards", "wait 1"));
+            // The next launch signs in, finds the service's score lower than the local total and sends the total.
+            p = p.Restart();
+            Assert.Contains("New score= " + total, p.Do("wait 5"));
             p.Do("call m_AppController.BTN_MainMenu LeaderboardsPageState", "wait 2");
             Assert.Equal("LeaderboardsPageState", p.Get("AppStatesManager.currentState"));
             Assert.Contains("LeadAsteringsChampion: " + total, p.Do("call m_AppController.ShowLeaderboardsUI"));

@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         GameObject owner;
         internal int order;
-        internal bool wasAwoken, wasStarted, enabledNotified;
+        internal bool wasAwoken, wasStarted, enabledNotified, resumeSent;
 
         internal void Attach(GameObject go) => owner = go;
 

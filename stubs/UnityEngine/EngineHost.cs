@@ -1,4 +1,4 @@
-// Stand-in for the Unity player (UnityEngine): the host's side, which owns objects and scenes and steps the player loop.
+// Stand-in for the Unity player (UnityEngine): the host's side, which owns objects and scenes, steps the player loop and sends pause and resume.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -74,6 +74,7 @@ namespace UnityEngine
             try { TweenUpdate?.Invoke(); }
             catch (Exception e) { Life.LogException(e); }
             Coroutine.RunEndOfFrame();
+            RunResumes();
             RunDestroys();
             objects.RemoveAll(g => g.destroyedFlag || (g.sceneData == null && !g.pending));
             components.RemoveAll(c => c.destroyedFlag || c.gameObject.destroyedFlag || (c.gameObject.sceneData == null && !c.gameObject.pending));
@@ -88,6 +89,25 @@ namespace UnityEngine
                 c.wasStarted = true;
                 Life.Send(c, "Start", null, false);
             }
+        }
+
+        // As in Unity, a started component hears OnApplicationPause(false) between frames, at the end of its first one.
+        static void RunResumes()
+        {
+            for (int i = 0, count = components.Count; i < count; i++)
+            {
+                Component c = components[i];
+                if (!c.wasStarted || c.resumeSent || c.destroyedFlag) continue;
+                c.resumeSent = true;
+                Life.Send(c, "OnApplicationPause", false, true);
+            }
+        }
+
+        // The app goes to the background (true) or comes back (false): every active component hears it.
+        public static void Pause(bool pause)
+        {
+            foreach (GameObject go in LiveObjects())
+                if (go.activeInHierarchy) SendMessage(go, "OnApplicationPause", pause);
         }
 
         static void RunMessage(string message)

@@ -1,7 +1,10 @@
-// Stand-in for VoxelBusters Native Plugins game services (VoxelBusters.NativePlugins): a local player who signs in; scores and achievement progress kept in memory and printed by the Show...UI calls.
+// Stand-in for VoxelBusters Native Plugins game services (VoxelBusters.NativePlugins): a local player who signs in; the player's scores and achievement
+// progress kept by the service across launches (GameServices.json in the save folder) and printed by the Show...UI calls.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
@@ -55,8 +58,18 @@ namespace VoxelBusters.NativePlugins
 
     public class GameServices
     {
-        internal static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-        static readonly Dictionary<string, double> progress = new Dictionary<string, double>();
+        sealed class Kept
+        {
+            public Dictionary<string, long> Scores { get; set; } = new Dictionary<string, long>();
+            public Dictionary<string, double> Progress { get; set; } = new Dictionary<string, double>();
+        }
+
+        static string FilePath => Path.Combine(Application.persistentDataPath, "GameServices.json");
+        static readonly Kept kept = File.Exists(FilePath) ? JsonSerializer.Deserialize<Kept>(File.ReadAllText(FilePath)) : new Kept();
+        internal static readonly Dictionary<string, long> scores = kept.Scores;
+        static readonly Dictionary<string, double> progress = kept.Progress;
+
+        static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(kept));
 
         public LocalUser LocalUser { get; } = new LocalUser();
 
@@ -67,12 +80,14 @@ namespace VoxelBusters.NativePlugins
         public void ReportScoreWithGlobalID(string globalID, long score, Action<bool, string> onCompletion)
         {
             if (!scores.TryGetValue(globalID, out long best) || score > best) scores[globalID] = score;
+            Save();
             onCompletion?.Invoke(true, null);
         }
 
         public void ReportProgressWithGlobalID(string globalID, double percentage, Action<bool, string> onCompletion)
         {
             if (!progress.TryGetValue(globalID, out double old) || percentage > old) progress[globalID] = percentage;
+            Save();
             onCompletion?.Invoke(true, null);
         }
 
