@@ -193,8 +193,8 @@ namespace Host
             Type t = FindType(typeName);
             GameObject go = null;
             EngineHost.Building = true;
-            SceneKit.Build(() => SceneTable.Place(go = SceneKit.Obj(typeName, t)));
-            EngineHost.Building = false;
+            try { SceneKit.Build(() => SceneTable.Place(go = SceneKit.Obj(typeName, t))); }
+            finally { EngineHost.Building = false; }
             EngineHost.Awaken(go);
             Frames(1);
         }
