@@ -188,11 +188,20 @@ namespace Host
             GameObject doorSwitch = At(Obj("DoorSwitch", root, null, typeof(DoorSwitchManager), typeof(BoxCollider)), 16, 0);
             Set(doorSwitch.GetComponent<DoorSwitchManager>(), "DoorsList", new List<DoorObjectManager> { door });
 
+            // Two lifts in a row: the first hands the ring on to the second (built first, so its triggers find it).
+            var nextLift = At(Obj("NextSpaceLift", root, null, typeof(SpaceLiftPrefabManager)), 22, 1).GetComponent<SpaceLiftPrefabManager>();
+            Set(nextLift, "StartObj", At(Obj("NextSpaceLiftStart", nextLift.gameObject, null, typeof(SpaceLiftTrigger), typeof(BoxCollider)), 21, 1));
+            Set(nextLift, "EndObj", At(Obj("NextSpaceLiftEnd", nextLift.gameObject, null, typeof(SpaceLiftTrigger), typeof(BoxCollider), typeof(MeshRenderer)), 23, 1));
+            nextLift.GetComponentsInChildren<SpaceLiftTrigger>()[0].isStart = true;
+            nextLift.GetComponentsInChildren<SpaceLiftTrigger>()[1].isEnd = true;
             var lift = At(Obj("SpaceLift", root, null, typeof(SpaceLiftPrefabManager)), 19, 0).GetComponent<SpaceLiftPrefabManager>();
+            Set(lift, "nextSpaceLift", nextLift);
             var liftStart = At(Obj("SpaceLiftStart", lift.gameObject, null, typeof(SpaceLiftTrigger), typeof(BoxCollider)), 18, -1).GetComponent<SpaceLiftTrigger>();
             var liftEnd = At(Obj("SpaceLiftEnd", lift.gameObject, null, typeof(SpaceLiftTrigger), typeof(BoxCollider), typeof(MeshRenderer)), 21, 1).GetComponent<SpaceLiftTrigger>();
             liftStart.isStart = true;
             liftEnd.isEnd = true;
+            Set(liftStart, "mSpaceLiftPrefabManager", lift);
+            Set(liftEnd, "mSpaceLiftPrefabManager", lift);
             Set(lift, "StartObj", liftStart.gameObject);
             Set(lift, "EndObj", liftEnd.gameObject);
             Set(lift, "endSpeed", 2.5f);

@@ -225,13 +225,13 @@ public class PlayerModelManager : MonoBehaviour
                 if (contact.normal.x <= -0.7)
                 {
                     killingRing = true;
-                    ImpactMagnitude = contact.point.magnitude;
+                    ImpactMagnitude = collision.relativeVelocity.magnitude;
                     collisionPosition = contact.point;
                     if (contact.otherCollider.CompareTag("GemWire") || contact.otherCollider.CompareTag("GemStart") || contact.otherCollider.CompareTag("GemEnd") || collision.collider.CompareTag("GemBIG"))
                     {
                         if (collision.collider.CompareTag("GemBIG"))
                         {
-                            if (ImpactMagnitude > BigGemsDestroyImpactFactor)
+                            if (GameController.current.DoesGemsKillRing && ImpactMagnitude > BigGemsDestroyImpactFactor)
                             {
                                 collision.collider.gameObject.GetComponent<BombCollisionTrigger>().ExplodeGem();
                                 StartCoroutine(PlayWireExplosion(contact.point));
@@ -239,7 +239,7 @@ public class PlayerModelManager : MonoBehaviour
                         }
                         else
                         {
-                            if (ImpactMagnitude > WireGemsDestroyImpactFactor)
+                            if (GameController.current.DoesGemsKillRing && ImpactMagnitude > WireGemsDestroyImpactFactor)
                             {
                                 collision.collider.gameObject.GetComponent<WireStepCollider>().ExplodeWireElement(collision.collider.name);
                                 StartCoroutine(PlayWireExplosion(contact.point));
@@ -263,7 +263,7 @@ public class PlayerModelManager : MonoBehaviour
                 }
             }
 
-            ImpactMagnitude = collision.contacts[0].point.magnitude;
+            ImpactMagnitude = collision.relativeVelocity.magnitude;
             collisionPosition = collision.contacts[0].point;
             bool isHitGem = false;
             if (collision.collider.CompareTag("GemWire") || collision.collider.CompareTag("GemStart") || collision.collider.CompareTag("GemEnd") || collision.collider.CompareTag("GemBIG"))
@@ -489,7 +489,7 @@ public class PlayerModelManager : MonoBehaviour
         yield return null;
     }
     private void SpaceLiftRingAngleActions() { 
-        gameObject.transform.localEulerAngles = new Vector3(CalculateRingAngle(SpaceLiftStart.transform.position, SpaceLiftEnd.transform.position), gameObject.transform.localEulerAngles.y, gameObject.transform.localEulerAngles.x);
+        gameObject.transform.localEulerAngles = new Vector3(CalculateRingAngle(SpaceLiftStart.transform.position, SpaceLiftEnd.transform.position), gameObject.transform.localEulerAngles.y, gameObject.transform.localEulerAngles.z);
     }
 
     public void EndSpaceLift()

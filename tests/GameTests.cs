@@ -97,6 +97,26 @@ namespace Game.Tests
             Assert.Equal("45", p.Get("MyDataManager.playerResources.gems"));
         }
 
+        // On the easy setting a slow touch leaves a big gem whole; a door switched back mid-move closes; a lift destroyed
+        // under the ring lets it go though a next lift follows; a level past the planet's last goes to the main page.
+        [Fact]
+        public void GemsDoorsAndLiftsAnswerTheRing()
+        {
+            Play p = Game("call AppSettingsGeneralManager.SetDifficultySetUp 2");
+            p.Do("call m_AppController.BTN_MainMenu GamePageState", "wait 3", "click TapToContinue_BTN", "click TapToContinue_BTN", "tap");
+            p.Do("trigger Bomb VisibilityTrigger", "collide BombGem RingContainer", "wait 0.5");
+            Assert.Equal("True", p.Get("BombPrefabManager.GeometryObj.activeSelf"));
+
+            p.Do("trigger DoorSwitch AvatarVolumeTrigger exit", "wait 0.5", "trigger DoorSwitch AvatarVolumeTrigger exit", "wait 2");
+            Assert.Equal("(0.0, 0.0, 0.0)", p.Get("DoorObjectManager.ObjToMove.transform.localPosition"));
+
+            p.Do("trigger SpaceLiftStart AvatarVolumeTrigger exit", "wait 0.5", "collide SpaceLiftStart RingContainer", "wait 1");
+            Assert.Equal("False", p.Get("GameController.isRingInSpaceLift"));
+
+            Assert.DoesNotContain("Exception", p.Do("wait 6", "call mLevelsManager.RequestLevel 10", "wait 4"));
+            Assert.Equal("MainPageState", p.Get("AppStatesManager.currentState"));
+        }
+
         // Unlocking level index 8 unlocks the next ring, index 9 the next planet and its first level.
         [Fact]
         public void FinishingLevels8And9UnlocksTheNextRingAndPlanet()

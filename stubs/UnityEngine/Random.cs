@@ -1,4 +1,4 @@
-// Stand-in for Unity's Random (UnityEngine): a seedable xorshift128 generator.
+// Stand-in for Unity's Random (UnityEngine): a seedable xorshift128 generator whose state can be saved and restored.
 namespace UnityEngine
 {
     public static class Random
@@ -6,6 +6,14 @@ namespace UnityEngine
         static uint s0, s1, s2, s3;
 
         static Random() => InitState(0);
+
+        public struct State { internal uint s0, s1, s2, s3; }
+
+        public static State state
+        {
+            get => new State { s0 = s0, s1 = s1, s2 = s2, s3 = s3 };
+            set { s0 = value.s0; s1 = value.s1; s2 = value.s2; s3 = value.s3; }
+        }
 
         public static void InitState(int seed)
         {

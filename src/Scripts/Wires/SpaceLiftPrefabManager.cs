@@ -48,7 +48,7 @@ public class SpaceLiftPrefabManager : MonoBehaviour{
 
     void StopLift(){
 
-        if (nextSpaceLift != null){
+        if (nextSpaceLift != null && nextSpaceLift.isActive){
             return;
         }
 

@@ -261,9 +261,11 @@ public class mConstantSpeedAlongCurve : MonoBehaviour
 
         Vector3 pt = A;
 
+        Random.State gameRandomState = Random.state;
         Random.InitState(12345);
 
         int Color = Random.Range(0, colorsArray.Length);
+        Random.state = gameRandomState;
 
         for (int i = 1; i <= stepsNumber; ++i)
         {
@@ -291,9 +293,11 @@ public class mConstantSpeedAlongCurve : MonoBehaviour
 
         Vector3 pt = A;
 
+        Random.State gameRandomState = Random.state;
         Random.InitState(12345);
 
         int Color = Random.Range(0, colorsArray.Length);
+        Random.state = gameRandomState;
 
 
         for (int i = 1; i <= stepsNumber; ++i)

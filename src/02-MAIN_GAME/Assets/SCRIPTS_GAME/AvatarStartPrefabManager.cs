@@ -25,7 +25,8 @@ public class AvatarStartPrefabManager : MonoBehaviour
 
 	public void GameStartActions()
 	{
-		gameObject.transform.DOPunchScale(new Vector3(0.03f,0.03f,0.03f),3f,5,0.3f);
+		OpenPortalAction.Kill(true);
+		OpenPortalAction = gameObject.transform.DOPunchScale(new Vector3(0.03f,0.03f,0.03f),3f,5,0.3f);
 	}
 	
 

@@ -414,6 +414,7 @@ public class GameController : MonoBehaviour
         Physics.gravity = levelGravity;
 
         isRingInJelly = false;
+        isRingInSpaceLift = false;
 
         
         mInGameCanvasManager.RingDefaultSpeed = mPlayerModelManager.mAvatarScriptableObject.Speed;
@@ -815,8 +816,7 @@ public class GameController : MonoBehaviour
 
     private void TransitionCanvasOpen()
     {
-        TransitionCanvasObject.GetComponent<CanvasGroup>().DOFade(.0f, 0.17f);
-        TransitionCanvasObject.SetActive(false);
+        TransitionCanvasObject.GetComponent<CanvasGroup>().DOFade(.0f, 0.17f).OnComplete(() => TransitionCanvasObject.SetActive(false));
     }
 
     private void TransitionCanvasClose()
@@ -1056,7 +1056,8 @@ public class GameController : MonoBehaviour
         CameraZoomOnGameOver.Kill();
         CameraZoomOnGameOver = Camera.main.DOOrthoSize(4.15f, duration).SetEase(Ease.OutCubic);
         yield return new WaitForSeconds(duration);
-        CameraZoomOnGameOver = Camera.main.DOOrthoSize(4, duration);
+        if (!isGameOver)
+            CameraZoomOnGameOver = Camera.main.DOOrthoSize(4, duration);
         yield return null;
     }
 

@@ -45,6 +45,7 @@ public class mLevelsManager : MonoBehaviour
             if(levelNumber > mPlanetsList.current.GetNumberOfLevelsXPlanetID(mAppStatesManager.gamePageState.SelectedGamePlanetIndex) - 1)
             {
                 mAppStatesManager.currentState.ToMainPage();
+                return;
             }
 
             ActualLevelPath = defaultLevelsPath + planetName + "/Level_" + levelNumber + ".unity";

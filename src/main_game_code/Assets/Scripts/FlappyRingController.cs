@@ -67,7 +67,7 @@ public class FlappyRingController : MonoBehaviour
     {
         CheckKeyBoardInput();
 
-        if (!GameController.current.isRingFrozen || !GameController.current.isRingInSpaceLift)
+        if (!GameController.current.isRingFrozen && !GameController.current.isRingInSpaceLift)
         {
             rbRotate.eulerAngles = new Vector3(RingRigidBody.velocity.y * 6, -85, 0);
             RingRigidBody.rotation = rbRotate;

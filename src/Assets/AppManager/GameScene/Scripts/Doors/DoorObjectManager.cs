@@ -76,6 +76,7 @@ public class DoorObjectManager : MonoBehaviour
     }
 
     void StartMovementActions(){
+        horizontalTween.Kill();
         if (!AnimateOnce) {
             horizontalTween = ObjToMove.transform.DOLocalMove(EndPosition, duration, false).SetEase(movementEase).SetLoops(-1, LoopType.Yoyo);
         } else {
