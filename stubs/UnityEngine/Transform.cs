@@ -17,6 +17,7 @@ namespace UnityEngine
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform p) => SetParent(p, true);
 

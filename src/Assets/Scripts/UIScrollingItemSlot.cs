@@ -36,6 +36,7 @@ public class UIScrollingItemSlot : MonoBehaviour
     public bool isLocked = true;
     public float FillPercentage;
     [SerializeField] Image CompletitionImageFill;
+    Coroutine CompletitionAnimation;
 
     // Start is called before the first frame update
     void Start()
@@ -184,9 +185,10 @@ public class UIScrollingItemSlot : MonoBehaviour
                 if (isSelected)
                 {
                     CompletitionImageFill.gameObject.SetActive(true);
-                    StopCoroutine(UpdateCompletitionAnimation());
+                    if (CompletitionAnimation != null)
+                        StopCoroutine(CompletitionAnimation);
                     CompletitionImageFill.fillAmount = 0;
-                    StartCoroutine(UpdateCompletitionAnimation());
+                    CompletitionAnimation = StartCoroutine(UpdateCompletitionAnimation());
                 }
                 else
                 {

@@ -90,12 +90,12 @@ public class UnlockWithGemsManager : MonoBehaviour
 
     Tween WindowTween;
 
-    Transform InitialWindowTransform;
+    Vector3 InitialWindowScale;
     // Use this for initialization
     void Awake()
     {
         current = this;
-        InitialWindowTransform = WindowPanel.transform;
+        InitialWindowScale = WindowPanel.transform.localScale;
         HideWindow();
         LoadData();
     }
@@ -369,7 +369,7 @@ public class UnlockWithGemsManager : MonoBehaviour
     {
         MainCanvas.gameObject.SetActive(true);
         mSoundsManager.current.PlayAppSound("internalBTNBeep");
-        WindowPanel.transform.localScale = InitialWindowTransform.localScale;
+        WindowPanel.transform.localScale = InitialWindowScale;
         WindowTween = WindowPanel.transform.DOPunchScale(new Vector3(0.1f, 0.1f, 0.1f), 0.4f, 3, 1f);
     }
 

@@ -138,8 +138,9 @@ public class LevelSelectSceneController : MonoBehaviour {
 
     private void DestroyScrollItems()
     {
-        foreach(Transform child in ScrollContainer.transform)
+        for (int i = ScrollContainer.transform.childCount - 1; i >= 0; i--)
         {
+            Transform child = ScrollContainer.transform.GetChild(i);
             child.gameObject.SetActive(false);
             DestroyImmediate(child.gameObject);
         }

@@ -147,7 +147,7 @@ public class MainSceneController : MonoBehaviour
                 break;
         }
 
-        UXProgressBarDescription.text = MyLocalizedStrings.current.GetLocalizedString("UserXPProgressBarLabel").Replace("@", string.Empty);
+        UXProgressBarDescription.text = MyLocalizedStrings.current.GetLocalizedString("UserXPProgressBarLabel").Replace("@", remaingInfoCirclexLevel.ToString());
         UXProgressBarObject.value = 0;
 
         AnimateUserProgress();

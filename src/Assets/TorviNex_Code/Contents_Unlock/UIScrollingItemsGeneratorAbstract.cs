@@ -27,9 +27,9 @@ public abstract class UIScrollingItemsGeneratorAbstract : MonoBehaviour
 
     private void RemoveScrollingItems()
     {
-        foreach (Transform child in scrollingContentsContainer.transform)
+        for (int Index = scrollingContentsContainer.transform.childCount - 1; Index >= 0; Index--)
         {
-            DestroyImmediate(child.gameObject);
+            DestroyImmediate(scrollingContentsContainer.transform.GetChild(Index).gameObject);
         }
     }
 
@@ -57,9 +57,11 @@ public abstract class UIScrollingItemsGeneratorAbstract : MonoBehaviour
 
     private void GenerateScrollingItems()
     {
+        ScrollingItemsList = new List<GameObject>();
         for (int Index = 0; Index < ObjectsNamesList.Count; Index++)
         {
             GameObject SlotObj = Instantiate(UIScrollingSlotPrefab, scrollingContentsContainer.transform);
+            ScrollingItemsList.Add(SlotObj);
 
             UIScrollingItemSlot scrollingSlot = SlotObj.GetComponent<UIScrollingItemSlot>();
 

@@ -36,8 +36,8 @@ public class InfoCircleCategoryButton : MonoBehaviour
     {
         CategoryTitleLabel.text = CategoryTitle;
         TotalCounterLabel.text = "Tot. " + SliderMax.ToString();
-        mSlider.value = SliderValue;
         mSlider.maxValue = SliderMax;
+        mSlider.value = SliderValue;
         SliderCounterLabel.text = SliderValue.ToString();
         categoryButtonIcon.image.sprite = buttonIcon;
     }

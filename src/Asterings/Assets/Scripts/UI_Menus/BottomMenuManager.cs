@@ -87,6 +87,13 @@ public class BottomMenuManager : MonoBehaviour
         BTN_Leaderboards.colors = defaultColorBlock;
         BTN_Social.colors = defaultColorBlock;
         BTN_Settings.colors = defaultColorBlock;
+
+        switch (selectedButton)
+        {
+            case "ShopScene": BTN_Shop.colors = selectedColorBlock; break;
+            case "LeaderboardsScene": BTN_Leaderboards.colors = selectedColorBlock; break;
+            case "AppSettings": BTN_Settings.colors = selectedColorBlock; break;
+        }
     }
 
     public void ToggleBottomMenu(bool visible)

@@ -125,12 +125,12 @@ public class AppStatesManager : MonoBehaviour
 
             if (currentState != mainPageState)
             {
-                goToState(newStateToGo);
-
                 arrayCount = StatesBreadcrumb.Count;
 
-                if (arrayCount > 0)
-                    StatesBreadcrumb.RemoveAt(arrayCount - 1);
+                goToState(newStateToGo);
+
+                if (StatesBreadcrumb.Count > arrayCount)
+                    StatesBreadcrumb.RemoveAt(StatesBreadcrumb.Count - 1);
             }
             else
             {
@@ -146,9 +146,12 @@ public class AppStatesManager : MonoBehaviour
 
             if (currentState != newStateToGo)
             {
+                arrayCount = StatesBreadcrumb.Count;
+
                 goToState(newStateToGo);
 
-                StatesBreadcrumb.RemoveAt(StatesBreadcrumb.Count - 1);
+                if (StatesBreadcrumb.Count > arrayCount)
+                    StatesBreadcrumb.RemoveAt(StatesBreadcrumb.Count - 1);
             }
             else
             {

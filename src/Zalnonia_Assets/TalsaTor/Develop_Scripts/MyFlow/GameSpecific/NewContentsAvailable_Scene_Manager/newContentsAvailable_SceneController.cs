@@ -353,7 +353,7 @@ public class NewContentAvailableSceneController : MonoBehaviour
         int GemsToCollect;
         if (TotalGemsToCollect > gemsClampValue)
         {
-            GemsToCollect = (int)(TotalGemsToCollect / PrizeFractionToBeShown);
+            GemsToCollect = Mathf.Max(1, (int)(TotalGemsToCollect / PrizeFractionToBeShown));
         }
         else
         {
