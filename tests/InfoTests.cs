@@ -14,6 +14,7 @@ namespace Game.Tests
             string page = play.Do("add mItinerariManager", "add InfoCircleListController", "wait 1", "show");
             Assert.Contains("TotalCounterLabel: Tot. 7", page);
             Assert.Contains("SliderCounterLabel: 6", page);
+            Assert.Contains("UXProgressBarDescription: 12 to the next level", play.Do("add MainSceneController", "wait 4", "show"));
 
             play = play.Restart();
             play.Do("wait 5", "add LockedContentManager");

@@ -42,6 +42,7 @@ namespace Game.Tests
             Assert.Contains("PlanetName: Moon", page);
             Assert.Contains("RingName: Comet", page);
             Assert.Contains("ScoreText: 500", page);
+            Assert.DoesNotContain("error", p.Do("call PlanetsScrollingItemsGenerator.UpdateScrollingItems", "call AvatarsScrollingItemsGenerator.UpdateScrollingItems"));
             Assert.Equal("0.1", p.Get("UIScrollingItemSlot.FillPercentage"));
             Assert.Contains("RingPrice: 38,400", p.Do("click RingNext", "click RingNext", "wait 1", "show"));
 

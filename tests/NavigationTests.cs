@@ -14,6 +14,8 @@ namespace Game.Tests
             Assert.Contains("scenes: ShopScene", p.Do("show"));
             p.Do("call m_AppController.BTN_OpenGeneralMenu", "wait 1", "click BTN_Settings", "wait 3");
             Assert.Equal("AppSettingsState", p.Get("AppStatesManager.currentState"));
+            p.Do("click BTN_Language", "wait 3", "key escape", "wait 3");
+            Assert.Equal("AppSettingsState", p.Get("AppStatesManager.currentState"));
             p.Do("key escape", "wait 3");
             Assert.Equal("ShopPageState", p.Get("AppStatesManager.currentState"));
             p.Do("key escape", "wait 3");
