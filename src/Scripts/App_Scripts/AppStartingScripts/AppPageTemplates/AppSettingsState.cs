@@ -27,8 +27,8 @@ public class AppSettingsState : IAppStates
 
     public void ToSplashScreenState()
     {
-        appStatesManager.LoadScene(appStatesManager.mainPageState.SceneToLoadName);
-        appStatesManager.SetCurrentState(appStatesManager.mainPageState);
+        appStatesManager.LoadScene(appStatesManager.splashScreenPageState.SceneToLoadName);
+        appStatesManager.SetCurrentState(appStatesManager.splashScreenPageState);
     }
 
     public void ToMainPage()
