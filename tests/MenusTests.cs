@@ -1,4 +1,5 @@
 // Jobs 2, 3, 5, 18, 19: language, tutorial, settings, sound and haptics, graphics quality and device adaptation.
+using System.Reflection;
 using Xunit;
 
 namespace Game.Tests
@@ -75,6 +76,19 @@ namespace Game.Tests
             Assert.Equal("True", p.Get("mSoundsManager.Coin1.isPlaying"));
             // Stopped and started again within a track: one loop goes on, and its first track plays its whole length.
             p.Do("call mSoundsManager.StopMusic", "call mSoundsManager.PlayMusic", "wait 0.9");
+            Assert.Equal("True", p.Get("mSoundsManager.MenuMusicSource00.isPlaying"));
+            // The fifth track comes in turn too and plays its own length; disabled and enabled again, the manager plays music on request.
+            object sounds = p.Session.Type("mSoundsManager").GetField("current").GetValue(null);
+            object fifth = sounds.GetType().GetField("MenuMusicSource04", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sounds);
+            object clip = fifth.GetType().GetProperty("clip").GetValue(fifth);
+            clip.GetType().GetField("length").SetValue(clip, 3f);
+            for (int i = 0; i < 200 && p.Get("mSoundsManager.MenuMusicSource04.isPlaying") == "False"; i++) p.Do("wait 0.25");
+            p.Do("wait 1.5");
+            Assert.Equal("True", p.Get("mSoundsManager.MenuMusicSource04.isPlaying"));
+            sounds.GetType().GetProperty("enabled").SetValue(sounds, false);
+            p.Do("wait 4");
+            sounds.GetType().GetProperty("enabled").SetValue(sounds, true);
+            p.Do("call mSoundsManager.PlayMusic", "wait 0.5");
             Assert.Equal("True", p.Get("mSoundsManager.MenuMusicSource00.isPlaying"));
             Assert.Contains("Haptic HeavyImpact", p.Do("call HapticSystemInternalManager.DoFeedback ImpactHeavy false"));
             string off = p.Do("click HapticOFF_BTN", "call HapticSystemInternalManager.DoFeedback ImpactHeavy false",

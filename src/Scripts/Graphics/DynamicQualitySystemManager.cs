@@ -92,6 +92,12 @@ public class DynamicQualitySystemManager : MonoBehaviour
 
     void GenerateGameTextures()
     {
+        if (GameTextureHigh != null)
+        {
+            Destroy(GameTextureHigh);
+            Destroy(GameTextureStandard);
+            Destroy(GameTextureLow);
+        }
         var width = (int)(Screen.width * ResizeResolutionHigh);
         var height = (int)(Screen.height * ResizeResolutionHigh);
         GameTextureHigh = new RenderTexture(width, height, 16);

@@ -26,7 +26,7 @@ public class FPSManager : MonoBehaviour
         {
             actualFrameTime = Time.smoothDeltaTime;
             totalFrames++;
-            averageFps += (actualFrameTime - averageFps) / totalFrames;
+            averageFps += (1f / actualFrameTime - averageFps) / totalFrames;
             averageFPS.text = "average fps: " + averageFps.ToString() + "\n ActualFrameTime: " + actualFrameTime.ToString();
             Debug.Log("FPSManager ActualFrameTime:" + actualFrameTime.ToString() + " average fps: " + averageFps.ToString() + "expected frameTime: " + singleFrameExpectedTime.ToString());
         }

@@ -133,37 +133,37 @@ public class mSoundsManager : MonoBehaviour
                 case 0:
                     StopAllClips();
                     MenuMusicSource00.Play();
-                    newClipIndex = UnityEngine.Random.Range(0, 4); 
+                    newClipIndex = UnityEngine.Random.Range(0, 5); 
                     yield return new WaitForSeconds(MenuMusicSource00.clip.length);
                     break;
                 case 1:
                     StopAllClips();
                     MenuMusicSource01.Play();
-                    newClipIndex = UnityEngine.Random.Range(0, 4);
+                    newClipIndex = UnityEngine.Random.Range(0, 5);
                     yield return new WaitForSeconds(MenuMusicSource01.clip.length);
                     break;
                 case 2:
                     StopAllClips();
                     MenuMusicSource02.Play();
-                    newClipIndex = UnityEngine.Random.Range(0, 4);
+                    newClipIndex = UnityEngine.Random.Range(0, 5);
                     yield return new WaitForSeconds(MenuMusicSource02.clip.length);
                     break;
                 case 3:
                     StopAllClips();
                     MenuMusicSource03.Play();
-                    newClipIndex = UnityEngine.Random.Range(0, 4);
+                    newClipIndex = UnityEngine.Random.Range(0, 5);
                     yield return new WaitForSeconds(MenuMusicSource03.clip.length);
                     break;
                 case 4:
                     StopAllClips();
                     MenuMusicSource04.Play();
-                    newClipIndex = UnityEngine.Random.Range(0, 4);
-                    yield return new WaitForSeconds(MenuMusicSource03.clip.length);
+                    newClipIndex = UnityEngine.Random.Range(0, 5);
+                    yield return new WaitForSeconds(MenuMusicSource04.clip.length);
                     break;
             default:
                     StopAllClips();
                     MenuMusicSource00.Play();
-                    newClipIndex = UnityEngine.Random.Range(0, 4);
+                    newClipIndex = UnityEngine.Random.Range(0, 5);
                     yield return new WaitForSeconds(MenuMusicSource00.clip.length);
                     break;
             }
@@ -178,7 +178,7 @@ public class mSoundsManager : MonoBehaviour
     void OnDisable()
     {
         StopAllCoroutines();
-
+        isMusicPlaying = false;
     }
 
 }

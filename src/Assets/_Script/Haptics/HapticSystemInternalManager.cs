@@ -16,7 +16,7 @@ public class HapticSystemInternalManager : MonoBehaviour
 
     void InitMe()
     {
-        isHapticFeedbackSupported = IsHapticSupported_Android();       
+        isHapticFeedbackSupported = IsHapticSupported_Android() || IsHapticSupported_iOS();       
     }
 
     private void OnDisable()

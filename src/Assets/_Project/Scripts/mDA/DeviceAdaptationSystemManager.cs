@@ -36,6 +36,11 @@ public class DeviceAdaptationSystemManager : MonoBehaviour {
         m_AppController.NotifyScreenOrientationChanged += OrientationChanged;
     }
 
+    void OnDestroy()
+    {
+        m_AppController.NotifyScreenOrientationChanged -= OrientationChanged;
+    }
+
     void SetSafeArea()
     {
         switch (mInternalDeviceOrientation)

@@ -107,7 +107,7 @@ public class mDA_TopSafeAreaAdative : MonoBehaviour
                     ObjectToAdjust.transform.localPosition = new Vector3(orgLocalPosition.x, orgLocalPosition.y - DeviceAdaptationSystemManager.current.SafeYmin, orgLocalPosition.z);                
 
                 if (SetFixedYDelta)
-                    ObjectToAdjust.transform.localPosition = new Vector3(ObjectToAdjust.transform.localPosition.x, ObjectToAdjust.transform.localPosition.y - FixedYDelta, ObjectToAdjust.transform.localPosition.z);
+                    ObjectToAdjust.transform.localPosition = new Vector3(ObjectToAdjust.transform.localPosition.x, (AdjustYposition ? ObjectToAdjust.transform.localPosition.y : orgLocalPosition.y) - FixedYDelta, ObjectToAdjust.transform.localPosition.z);
 
                 break;
         }
