@@ -68,7 +68,8 @@ namespace Game.Tests
         public void InterstitialsComeEveryEighthRequestAndTheChestRewardsOnceThenWaits()
         {
             var play = Play.FirstRun();
-            play.Do("click English", "click Confirm", "wait 2", "call m_AppController.BTN_MainMenu MainPageState", "wait 3");
+            play.Do("click English", "click Confirm", "wait 2", "call m_AppController.OpenSettingsScene", "wait 2", "click OrientationAuto_BTN",
+                "call m_AppController.BTN_MainMenu MainPageState", "wait 3");
             for (int i = 1; i < 8; i++)
                 Assert.Contains("ShowInterstitialADS = False", play.Do("call AdvertisingManager.ShowInterstitialADS"));
             Assert.Contains("MoPub: show interstitial", play.Do("call AdvertisingManager.ShowInterstitialADS"));
@@ -78,6 +79,10 @@ namespace Game.Tests
             for (int i = 1; i < next; i++)
                 Assert.Contains("ShowInterstitialADS = False", play.Do("call AdvertisingManager.ShowInterstitialADS"));
             Assert.Contains("MoPub: show interstitial", play.Do("call AdvertisingManager.ShowInterstitialADS"));
+            // The phone turns while the chest offers its video: the banner view is made anew, the video is not ready, a later try pays once.
+            play.Do("call FBAudienceNetwork_ADV_Provider.ShowBottomBanner", "call FBAudienceNetwork_ADV_Provider.ShowBottomBanner", "click ChestButton", "call EngineHost.SetScreen LandscapeLeft");
+            Assert.Contains("AudienceNetwork: hide banner", play.Do("call FBAudienceNetwork_ADV_Provider.ShowBottomBanner"));
+            play.Do("click \"Watch video\"", "wait 1", "click ChestButton", "click \"Watch video\"", "wait 1");
             string log = play.Do("click ChestButton", "click \"Watch video\"", "wait 2");
             Assert.Contains("MoPub: show rewarded", log);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "REWARD USER GIVE GEMS"));
@@ -86,6 +91,11 @@ namespace Game.Tests
             play.Do("click CollectPrizeButton", "wait 4");
             Assert.Equal(prize, play.Get("MyDataManager.playerResources.gems"));
             Assert.Contains("The chest is not ready yet", play.Do("click ChestButton", "show"));
+            // In the game the banner unit follows the orientation; double gems whose video was not ready at first pay once.
+            log = play.Do("click PlayButton", "wait 3", "click TapToContinue_BTN", "click TapToContinue_BTN", "tap", "wait 2", "trigger LevelCompleteTrigger AvatarVolumeTrigger", "wait 4",
+                "call EngineHost.SetScreen Portrait", "click DoubleGems_BTN", "wait 1", "click DoubleGems_BTN", "wait 1", "click DoubleGems_BTN", "wait 2");
+            Assert.Contains("MoPub: show banner YOUR_BANNER_PORTRAIT_AD_UNIT_ID", log);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "DoubleGemsWithAD_BTN_Actions: OK REWARD"));
         }
     }
 }

@@ -37,6 +37,10 @@ public class FBAudienceNetwork_ADV_Provider : MonoBehaviour
     {
         initedOrientation_Interstitial = Screen.orientation;
         Debug.Log("Loading interstitial ad...");
+        if (this.interstitialAd != null)
+        {
+            this.interstitialAd.Dispose();
+        }
         //load interstital::
         this.interstitialAd = new InterstitialAd(InterstitialID);
         // Register for ad events
@@ -83,6 +87,10 @@ public class FBAudienceNetwork_ADV_Provider : MonoBehaviour
 
     public void BottomBannerInit() {
         initedOrientation_BottomBanner = Screen.orientation;
+        if (this.adView != null)
+        {
+            this.adView.Dispose();
+        }
         // Create a banner ad view with a unique placement ID.
         // Use different ID for each ad placement in your app.
         this.adView = new AdView(BottomBannerID, AdSize.BANNER_HEIGHT_50);

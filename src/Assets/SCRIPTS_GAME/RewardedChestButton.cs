@@ -120,6 +120,7 @@ public class RewardedChestButton : MonoBehaviour
 			isRewardedChestAvailable ();
 
 		} else {
+			AdvertisingManager.NotifyRewardedVideoFinish -= this.GiveRewardedChest;
 			Invoke ("ActivateButton", 5.0f);
 			Debug.Log ("RewardedAdsChest_BTN_Actions: ADVERTISING NOT INITIALIZED or ready.....tell user to try again later..!!!");
 		}

@@ -259,6 +259,7 @@ public class LevelCompletedCanvasManager : MonoBehaviour {
         }
         else
         {
+            AdvertisingManager.NotifyRewardedVideoFinish -= GiveDoubleGemsReward;
             DuobleGemsWithAD_Button.interactable = true;
             DuobleGemsWithAD_Button_Highlight.SetActive(true);
             Debug.Log("DoubleGemsWithAD_BTN_Actions: ADVERTISING NOT INITIALIZED or ready.....tell user to try again later..!!!");

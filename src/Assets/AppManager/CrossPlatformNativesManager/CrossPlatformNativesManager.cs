@@ -176,6 +176,7 @@ public class CrossPlatformNativesManager : MonoBehaviour {
     public void ShowLeaderboardsUI() {
         if (!isGameServiceAuthenticated()) {
             InitGameServices();
+            if (!isGameServiceAuthenticated()) return;
         }
         NPBinding.GameServices.ShowLeaderboardUIWithGlobalID(string.Empty, eLeaderboardTimeScope.ALL_TIME, (string _error) => {
             Debug.Log("Leaderboard view dismissed.");
@@ -188,6 +189,7 @@ public class CrossPlatformNativesManager : MonoBehaviour {
     public void ShowAchievementsUI() {       
         if (!isGameServiceAuthenticated()) {
             InitGameServices();
+            if (!isGameServiceAuthenticated()) return;
         }
         NPBinding.GameServices.ShowAchievementsUI((string _error) => {
             Debug.Log("Achievements view dismissed.");

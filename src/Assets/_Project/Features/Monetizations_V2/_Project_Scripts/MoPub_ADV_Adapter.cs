@@ -22,6 +22,7 @@ UnityEngine.ScreenOrientation initedOrientation_RewardedVideo;
     bool isRewardedVideoAvailable = false;
     bool isRewardedVideoLoading = false;
     bool MustDiscardRewardedVideo = false;
+    bool isRewardedVideoRewardPending = false;
 
     readonly string[] _bannerAdUnits = new string[]
                                          {
@@ -201,7 +202,7 @@ int ActualRequestedBannerAdUnitIndex = -1;
     {
         if (AdvertisingManager.current.GetSHOWREALADS() == false)
         {
-            ActualRequestedInterstitalAdUnitIndex = 0;
+            ActualRequestedBannerAdUnitIndex = 0;
             return 0;
         }
         else
@@ -210,26 +211,26 @@ int ActualRequestedBannerAdUnitIndex = -1;
             {
                 
                 case ScreenOrientation.Portrait:
-                    ActualRequestedInterstitalAdUnitIndex = 1;
+                    ActualRequestedBannerAdUnitIndex = 0;
                     break;
                 case ScreenOrientation.PortraitUpsideDown:
-                    ActualRequestedInterstitalAdUnitIndex = 1;
+                    ActualRequestedBannerAdUnitIndex = 0;
                     break;
                 case ScreenOrientation.LandscapeLeft:
-                    ActualRequestedInterstitalAdUnitIndex = 1;
-                    ActualRequestedInterstitalAdUnitIndex = -2;
+                    ActualRequestedBannerAdUnitIndex = 1;
+                    ActualRequestedBannerAdUnitIndex = -2;
                     break;
                 case ScreenOrientation.LandscapeRight:
-                    ActualRequestedInterstitalAdUnitIndex = 1;
-                    ActualRequestedInterstitalAdUnitIndex = -2;
+                    ActualRequestedBannerAdUnitIndex = 1;
+                    ActualRequestedBannerAdUnitIndex = -2;
                     break;
                 case ScreenOrientation.AutoRotation:
-                    ActualRequestedInterstitalAdUnitIndex = 1;
+                    ActualRequestedBannerAdUnitIndex = 0;
                     break;
-                default: ActualRequestedInterstitalAdUnitIndex = 1; break;
+                default: ActualRequestedBannerAdUnitIndex = 0; break;
             }
         }
-        return ActualRequestedInterstitalAdUnitIndex;
+        return ActualRequestedBannerAdUnitIndex;
     }
 
 
@@ -418,6 +419,7 @@ int ActualRequestedBannerAdUnitIndex = -1;
 
     void GiveRewardActions()
     {
+        isRewardedVideoRewardPending = false;
         AdvertisingManager.current.CanGiveReward(true);
         Debug.Log("Video completed - Offer a reward to the player");
         AdvertisingManager.current.ResetVideoAdsTimer();
@@ -677,7 +679,7 @@ int ActualRequestedBannerAdUnitIndex = -1;
     private void OnRewardedVideoShownEvent(string adUnitId)
     {
         Debug.Log("OnRewardedVideoShownEvent: " + adUnitId);
-        GiveRewardActions();
+        isRewardedVideoRewardPending = true;
         isRewardedVideoLoading = false;
     }
 
@@ -700,6 +702,7 @@ int ActualRequestedBannerAdUnitIndex = -1;
     private void OnRewardedVideoReceivedRewardEvent(string adUnitId, string label, float amount)
     {
         Debug.Log("OnRewardedVideoReceivedRewardEvent for ad unit id " + adUnitId + " currency:" + label + " amount:" + amount);
+        GiveRewardActions();
     }
 
     private void OnRewardedVideoClosedEvent(string adUnitId)
@@ -707,6 +710,11 @@ int ActualRequestedBannerAdUnitIndex = -1;
         Debug.Log("OnRewardedVideoClosedEvent: " + adUnitId);
         isRewardedVideoAvailable = false;
         isRewardedVideoLoading = false;
+        if (isRewardedVideoRewardPending)
+        {//closed before the end: no reward
+            isRewardedVideoRewardPending = false;
+            AdvertisingManager.current.CanGiveReward(false);
+        }
     }
 
     private void OnRewardedVideoLeavingApplicationEvent(string adUnitId)

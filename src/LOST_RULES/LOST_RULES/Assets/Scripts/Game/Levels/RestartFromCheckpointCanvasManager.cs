@@ -204,6 +204,7 @@ public class RestartFromCheckpointCanvasManager : MonoBehaviour
         }
         else
         {
+            AdvertisingManager.NotifyRewardedVideoFinish -= CanRestartWithAds;
             this.SetButtons();
 
             Debug.Log("RestartWithADS_Actions: ADVERTISING NOT INITIALIZED or ready.....tell user to try again later..!!!");
@@ -233,7 +234,7 @@ public class RestartFromCheckpointCanvasManager : MonoBehaviour
         else
         {
             
-            this.SetButtons();
+            this.ShowMe();
 
             Debug.Log("CanRestartWithAds: Video probably skipped or Generig ERROR NO REWARD!!!");
         }
