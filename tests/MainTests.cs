@@ -44,6 +44,7 @@ namespace Game.Tests
             Assert.Contains("ScoreText: 500", page);
             Assert.DoesNotContain("error", p.Do("call PlanetsScrollingItemsGenerator.UpdateScrollingItems", "call AvatarsScrollingItemsGenerator.UpdateScrollingItems"));
             Assert.Equal("0.1", p.Get("UIScrollingItemSlot.FillPercentage"));
+            Assert.Contains("GetPlanetPrefabByStringID = null", p.Do("call mPlanetsList.GetPlanetPrefabByStringID Planet_2"));
             Assert.Contains("RingPrice: 38,400", p.Do("click RingNext", "click RingNext", "wait 1", "show"));
 
             p.Do("click PlayButton", "wait 1");

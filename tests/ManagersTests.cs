@@ -24,15 +24,17 @@ namespace Game.Tests
         public void RemoteValuesAreAppliedCachedAndANewerReleaseQueuesTheUpdateNotice()
         {
             string remote = Path.GetTempFileName();
-            File.WriteAllText(remote, "{\"LatestAppReleaseNumber_Android\": 2, \"IsUpdateMandatory_Android\": false, \"Gift_GemsStep\": 60, \"CheckPointGemsStep\": 20, \"ADSManager_interstitialsShowIndex\": 3}");
+            File.WriteAllText(remote, "{\"LatestAppReleaseNumber_Android\": 2, \"IsUpdateMandatory_Android\": false, \"Gift_GemsStep\": 60, \"Gift_DailyIntervalMinutes\": 0, \"CheckPointGemsStep\": 20, \"ADSManager_interstitialsShowIndex\": 3}");
             var play = new Play(remote: remote);
             play.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 4");
             Assert.Equal("60", play.Get("GiftsManager.DailyGiftGemsStep"));
             Assert.Equal("3", play.Get("AdvertisingManager.interstitialsShowIndex"));
             Assert.Equal("[{type: newAppVersion, IDArray: [0], Content_Params: null, Reason: RemoteNews}]", play.Get(Notices));
+            play.Do("call GiftsManager.GetDailyGift");
             play = play.Restart();
             play.Do("wait 5");
             Assert.Equal("20", play.Get("RemoteCommunicationsManager.CheckPointGemsStep"));
+            Assert.Equal("1", play.Get("GiftsManager.hasDailyGiftBeenGiven"));
         }
 
         [Fact]
@@ -50,9 +52,11 @@ namespace Game.Tests
         [Fact]
         public void NotificationsFromTheThirdCountedLaunchOrResumeShareRateAndAnalytics()
         {
-            // A start counts twice: at its start and at its first resume.
+            // A start counts once, and so does a resume: the fourth count schedules.
             var play = new Play();
             Assert.DoesNotContain("Notification scheduled", play.Do("wait 1", "alert ACCEPT", "alert ACCEPT", "wait 5"));
+            play = play.Restart();
+            Assert.DoesNotContain("Notification scheduled", play.Do("wait 5", "pause", "wait 1", "resume"));
             play = play.Restart();
             string log = play.Do("wait 5");
             Assert.Contains("Notification scheduled: " + DateTime.Now.AddDays(1).ToString("yyyy-MM-dd"), log);

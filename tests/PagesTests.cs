@@ -54,6 +54,7 @@ namespace Game.Tests
         public void ThreeMeowsGainTheAchievementOnceReportedQueuedAndListedWithTheLockedOnes()
         {
             var p = Play.FirstRun();
+            Assert.Contains("GetAchHowTOFromStringID = Meow 3 times.", p.Do("call AchievementsManager.GetAchHowTOFromStringID Meows3"));
             Assert.Contains("achievement with GID= Meows3 finished successfully", p.Do(ThreeMeows));
             Assert.Contains("Content_Params: Meows3", p.Get("MyDataManager.newContentsAvailableList.contentList"));
             p.Do("wait 3", "call m_AppController.BTN_MainMenu AchievementsPageState", "wait 2", "click CollectPrizeButton", "wait 3");

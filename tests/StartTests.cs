@@ -17,6 +17,14 @@ namespace Game.Tests
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.Data, "PlayerData.dat")));
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(play.Data, "PlanetsStatsData.dat")));
             Assert.Equal("LanguageSelectState", play.Get("AppStatesManager.currentState"));
+
+            // A save file cut short reads as a new one; the other files load and the start goes on.
+            string gems = System.IO.Path.Combine(play.Data, "PlayerResourcesData.dat");
+            byte[] bytes = System.IO.File.ReadAllBytes(gems);
+            System.IO.File.WriteAllBytes(gems, bytes[..(bytes.Length / 2)]);
+            play = play.Restart();
+            play.Do("wait 5");
+            Assert.Equal("LanguageSelectState", play.Get("AppStatesManager.currentState"));
         }
     }
 }

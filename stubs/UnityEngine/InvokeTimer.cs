@@ -22,6 +22,9 @@ namespace UnityEngine
             timers.RemoveAll(t => t.cancelled);
         }
 
+        internal static bool Pending(MonoBehaviour owner, string method) =>
+            timers.Exists(t => !t.cancelled && ReferenceEquals(t.owner, owner) && t.method == method);
+
         internal static void Run()
         {
             foreach (InvokeTimer t in timers.ToArray())

@@ -28,5 +28,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => InvokeTimer.Add(this, methodName, time, repeatRate);
         public void CancelInvoke() => InvokeTimer.Cancel(this, null);
         public void CancelInvoke(string methodName) => InvokeTimer.Cancel(this, methodName);
+        public bool IsInvoking(string methodName) => InvokeTimer.Pending(this, methodName);
     }
 }

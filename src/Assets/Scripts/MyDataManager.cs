@@ -1,8 +1,10 @@
 using UnityEngine;
 using System;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 public class MyDataManager : MonoBehaviour
 {
@@ -23,6 +25,27 @@ public class MyDataManager : MonoBehaviour
     private string UnlockedContentListFile;
 
     private string NewAvailableContentsListFile;
+
+    // Reads back only the types that the save files hold
+    sealed class SaveFileBinder : SerializationBinder
+    {
+        static readonly Type[] SavedTypes = { typeof(PlayerData), typeof(QualitySetUp), typeof(PlayerResources), typeof(HighScore), typeof(List<ActualScore>), typeof(ActualScore), typeof(GameMode),
+            typeof(PlanetsStatsList), typeof(List<PlanetStatItem>), typeof(PlanetStatItem), typeof(UnlockedContentList), typeof(List<string[]>),
+            typeof(NewContentsAvailableList), typeof(List<ContentAvailableItem>), typeof(ContentAvailableItem), typeof(ContentAvailableType), typeof(ContentAvailabilityReason) };
+
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            foreach (Type type in SavedTypes)
+                if (WithoutAssemblies(type.FullName) == WithoutAssemblies(typeName)) return type;
+            throw new SerializationException("Type not allowed in a save file: " + typeName);
+        }
+
+        // List`1[[ActualScore, Game, Version=...]] -> List`1[[ActualScore]]: the writer may name a generic argument's assembly otherwise (mscorlib)
+        static string WithoutAssemblies(string typeName)
+        {
+            return Regex.Replace(typeName, @", [^\[\]]*\]", "]");
+        }
+    }
 
     void Awake()
     {
@@ -79,17 +102,27 @@ public class MyDataManager : MonoBehaviour
 
                 // This is the object to use to serialize and deserialize our data so that it can be
                 // saved to and loaded from a file
-                BinaryFormatter bf = new BinaryFormatter();
+                BinaryFormatter bf = new BinaryFormatter { Binder = new SaveFileBinder() };
                 // FileStream and File.Open are used to create a file handle in the specified location,
                 // with the specified mode, and the specified access
                 // Open PERRSISTENT MEMORY file
                 FileStream file = File.Open(filePath, FileMode.Open);
                 // Actual deserialization of the data from the file data source to the requested object
-
-                obj = (T)bf.Deserialize(file);
-
-                // Don't forget to close the file so it can be read again
-                file.Close();
+                try
+                {
+                    obj = (T)bf.Deserialize(file);
+                }
+                catch (Exception e)
+                {
+                    //Unreadable file, the default one is created
+                    Debug.Log("filePath FILE NOT READABLE: " + filePath + " " + e.Message + " creating the default one");
+                    return default(T);
+                }
+                finally
+                {
+                    // Don't forget to close the file so it can be read again
+                    file.Close();
+                }
 
                 //File found, data loaded
                 Debug.Log("filePath FILE LOADED: " + filePath);
@@ -211,6 +244,7 @@ public class MyDataManager : MonoBehaviour
             if (item.PlanetName == score.PlanetName && item.LevelNumber == score.LevelNumber)
             {
                 PlanetStatItem ssCliente = item;
+                planetsStatsList.StatsList.Remove(ssCliente);
                 break;
             }
         }
@@ -300,7 +334,7 @@ public class MyDataManager : MonoBehaviour
 
             foreach (ContentAvailableItem item in newContentsAvailableList.contentList)
             {
-                Debug.Log("ContentAvailableItem: " + item.type + "@" + item.IDArray[0] + "_" + item.IDArray + " Params" + item.Content_Params + " Reason:" + item.Reason);
+                Debug.Log("ContentAvailableItem: " + item.type + "@" + string.Join("_", item.IDArray) + " Params" + item.Content_Params + " Reason:" + item.Reason);
             }
 
 

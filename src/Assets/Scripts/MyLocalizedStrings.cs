@@ -99,9 +99,10 @@ public class MyLocalizedStrings : MonoBehaviour {
                 {
                     if (lines[i].Trim() != string.Empty)
                     {
-                        string[] cols = lines[i].Split('\t');
+                        string[] cols = lines[i].TrimEnd('\r').Split('\t');
 
-                        StringsData[cols[0]] = cols[languageIndex].Replace("\\n", "\n");
+                        if (cols.Length > languageIndex)
+                            StringsData[cols[0]] = cols[languageIndex].Replace("\\n", "\n");
                     }
                 }
             }

@@ -41,8 +41,9 @@ public class mItinerariManager : MonoBehaviour
                     return ListaItinerari[i];
                 }
                 else {
-                    ListaItinerari[i] = LoadItinerario(filename);
-                    return ListaItinerari[i];
+                    mItinerario itinerario = LoadItinerario(filename);
+                    if (itinerario != null) ListaItinerari[i] = itinerario;
+                    return itinerario;
                 }
             }
         }
@@ -81,7 +82,7 @@ public class mItinerariManager : MonoBehaviour
         if (IsCacheValid) return ListaItinerari;
 
         for (int i = 0; i < ListaItinerari.Count; i++) {
-            ListaItinerari[i] = LoadItinerario(ListaItinerari[i].filename);
+            ListaItinerari[i] = LoadItinerario(ListaItinerari[i].filename) ?? ListaItinerari[i];
         }
 
         IsCacheValid = true;
@@ -100,7 +101,7 @@ public class mItinerariManager : MonoBehaviour
         foreach (MetaMediaContent element in unlockedList) {
             for (int i = 0; i < ListaItinerari.Count; i++) {
                 totalCount++;
-                if (ListaItinerari[i].contentString.Contains(element.ContentID)) {
+                if (ListaItinerari[i].IsLoaded && System.Array.IndexOf(ListaItinerari[i].contentsList, element.ContentID) >= 0) {
                     ListaItinerari[i].unlockedProgress += 1;
                     matchCount++;
                 }

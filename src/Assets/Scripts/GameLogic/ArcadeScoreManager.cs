@@ -313,7 +313,7 @@ public class ArcadeScoreManager : MonoBehaviour {
                 MyDataManager.planetsStatsList.StatsList[i].StarsCollected += actualScore.gemsCollected;
 
 
-                MyDataManager.planetsStatsList.StatsList[i].TotalTimePlayed.Add(actualScore.levelTime);
+                MyDataManager.planetsStatsList.StatsList[i].TotalTimePlayed = MyDataManager.planetsStatsList.StatsList[i].TotalTimePlayed.Add(actualScore.levelTime);
 
                 MyDataManager.current.SavePlanetsStats();
                 return;

@@ -134,7 +134,7 @@ public class mPlanetsList : MonoBehaviour
         int val;
 
         if (Int32.TryParse(mStringID.Split(splitters)[1], out val))
-            return PlanetsObject[val];
+            return GetPlanetPrefabByID(val);
 
         Debug.Log("Error PlanetsObjectcasting to INT for stringID: " + mStringID);
 
@@ -173,7 +173,7 @@ public class mPlanetsList : MonoBehaviour
     //planetLUTTexture
     public Texture getLUTTextureByID(int ID)
     {
-        if (ID >= PlanetsList.Count)
+        if (ID >= PlanetLUTTexture.Count)
         {
             Debug.Log("Requested getLUTTextureByID!  ERROR ID too big" + ID);
             return null;
@@ -186,7 +186,7 @@ public class mPlanetsList : MonoBehaviour
     //planet cube box
     public Material GetCubeBoxMaterialByID(int ID)
     {
-        if (ID >= PlanetsList.Count)
+        if (ID >= PlanetCubeBoxMaterials.Count)
         {
             Debug.Log("Requested GetCubeBoxMaterialByID!  ERROR ID too big" + ID);
             return null;

@@ -417,6 +417,16 @@ public class AchievementsManager : MonoBehaviour
                 return MyLocalizedStrings.current.GetLocalizedString("Ach_HowTo_Levels").Replace("@", achSO.TotalLevelsUnlocked.ToString());
             }
 
+            if (achSO.TotalMeows != 0)
+            {
+                return MyLocalizedStrings.current.GetLocalizedString("Ach_HowTo_MeowButton").Replace("@", achSO.TotalMeows.ToString());
+            }
+
+            if (achSO.TotalSonesEated != 0)
+            {
+                return MyLocalizedStrings.current.GetLocalizedString("Ach_HowTo_EasterEgg").Replace("@", achSO.TotalSonesEated.ToString());
+            }
+
             Debug.LogError("AchievementReason ERROR please check Achievement StringID: " + achSO.StringID);
             return string.Empty;
         }

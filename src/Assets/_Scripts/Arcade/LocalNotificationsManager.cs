@@ -50,7 +50,7 @@ public class LocalNotificationsManager : MonoBehaviour
 
 	private void OnApplicationPause(bool pause)
 	{
-		if (!pause)
+		if (!pause && !IsInvoking("CheckAndSetNotifications"))
 		{
 			CheckAndSetNotifications();
 		}

@@ -145,7 +145,7 @@ public class GiftsManager : MonoBehaviour
         PlayerPrefs.SetString(GiftStringIDPrefix + "DateTimeLastDailyGiftGet", DateTimeLastDailyGiftGet.ToBinary().ToString());
         PlayerPrefs.SetInt(GiftStringIDPrefix + "DailyGiftGemsStep", DailyGiftGemsStep);
         PlayerPrefs.SetInt(GiftStringIDPrefix + "DailyGiftMultiplier", DailyGiftMultiplier);
-        PlayerPrefs.GetInt(GiftStringIDPrefix + "hasDailyGiftBeenGiven", hasDailyGiftBeenGiven);
+        PlayerPrefs.SetInt(GiftStringIDPrefix + "hasDailyGiftBeenGiven", hasDailyGiftBeenGiven);
         PlayerPrefs.SetInt(GiftStringIDPrefix + "DailyGiftTotalMinutesInterval", DailyGiftTotalMinutesInterval);
         PlayerPrefs.SetInt(GiftStringIDPrefix + "GiftExpireTimeTotalMinutes", GiftExpireTimeTotalMinutes);
     }
@@ -212,7 +212,7 @@ public class GiftsManager : MonoBehaviour
             }
             else
             {
-                DaysElapsedSinceLastDailyGiftGetTaken = (timeNow.DayOfYear - DateTimeLastDailyGiftGet.DayOfYear) + 365;
+                DaysElapsedSinceLastDailyGiftGetTaken = (timeNow.Date - DateTimeLastDailyGiftGet.Date).Days;
             }
             Debug.Log("GIFT MANAGER ELAPSED DAYS:" + DaysElapsedSinceLastDailyGiftGetTaken + " Now.DayOfYear:" + timeNow.DayOfYear + " DateTimeLastDailyGiftGet.DayOfYear:" + DateTimeLastDailyGiftGet.DayOfYear);
             if ((DaysElapsedSinceLastDailyGiftGetTaken) > 1)//SALTO n giorni-> RESET MULTIPLIER BONUS RATE
