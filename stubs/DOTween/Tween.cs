@@ -93,7 +93,7 @@ namespace DG.Tweening
 
         static DOTween()
         {
-            EngineHost.TweenUpdate += Update;
+            EngineHost.AfterLateUpdate += Update;
         }
 
         static void Update()

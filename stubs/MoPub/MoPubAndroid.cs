@@ -19,7 +19,7 @@ public class MoPubAndroid : MoPubBase
 
     static MoPubAndroid()
     {
-        EngineHost.TweenUpdate += () =>
+        EngineHost.AfterLateUpdate += () =>
         {
             var pending = nextFrame;
             nextFrame = null;

@@ -21,7 +21,7 @@ namespace UnityEngine
 
         static RemoteSettings()
         {
-            EngineHost.TweenUpdate += () =>
+            EngineHost.AfterLateUpdate += () =>
             {
                 if (startupRaised || updated == null) return;
                 startupRaised = true;

@@ -20,7 +20,7 @@ namespace UnityEngine
         public static Action<string> Log = Console.WriteLine;
         public static bool Building { get; set; }
         public static bool QuitRequested { get; internal set; }
-        public static event Action TweenUpdate;
+        public static event Action AfterLateUpdate;
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
@@ -71,7 +71,7 @@ namespace UnityEngine
             Coroutine.RunFrame();
             InvokeTimer.Run();
             RunMessage("LateUpdate");
-            try { TweenUpdate?.Invoke(); }
+            try { AfterLateUpdate?.Invoke(); }
             catch (Exception e) { Life.LogException(e); }
             Coroutine.RunEndOfFrame();
             RunResumes();
