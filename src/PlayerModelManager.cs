@@ -151,7 +151,7 @@ public class PlayerModelManager : MonoBehaviour
         mAvatarScriptableObject = mAvatarsList.current.GetAvatarScriptableObjectByID(mAppStatesManager.gamePageState.SelectedAvatarIndex);
 
         var colorOverLifetime = mRingEngine.colorOverLifetime;
-        colorOverLifetime.color = (ParticleSystem.MinMaxGradient)mAvatarScriptableObject.EngineGradient;
+        colorOverLifetime.color = mAvatarScriptableObject.EngineGradient;
 
 
         SelectedAvatarPrefab.layer = 9;

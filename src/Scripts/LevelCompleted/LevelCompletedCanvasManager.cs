@@ -311,7 +311,7 @@ public class LevelCompletedCanvasManager : MonoBehaviour {
             Debug.Log("currentGems:" + currentGems.ToString() );
             gemsValueText.text = currentGems.ToString("F0");
             mSoundsManager.current.PlayAppSound("Click");
-            yield return new WaitForSeconds(timeforGemsAnimation / (float)(steps));
+            yield return new WaitForSeconds(timeforGemsAnimation / steps);
         }
 
         gemsValueText.text = FinalValue.ToString("F0");

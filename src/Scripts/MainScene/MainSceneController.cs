@@ -202,7 +202,7 @@ public class MainSceneController : MonoBehaviour
             UXProgressBarValueLabel.text = ((int)value).ToString();
             mSoundsManager.current.PlayAppSound("internalBTNBeep");
         }
-        UXProgressBarObject.value = (float)value;
+        UXProgressBarObject.value = value;
     }
 
 

@@ -40,7 +40,7 @@ public class AsteringsScoreManagerInterface : MonoBehaviour
 
 
 
-        int score = (int)((gemsScoreFactor + levelSpeedFactor) * distanceDone * (float)(percentComplete / 100) * (float)(StarsMultiplier * 0.1f));
+        int score = (int)((gemsScoreFactor + levelSpeedFactor) * distanceDone * (percentComplete / 100) * (StarsMultiplier * 0.1f));
 
 
 
