@@ -96,13 +96,13 @@ public class RingWarpSystemManager : MonoBehaviour
 
     public void ActivateRingWarp(int warpLevel = 0)
     {
-        var col2 = RingWarpParticle.colorOverLifetime;
+        var colorOverLifetime = RingWarpParticle.colorOverLifetime;
         EngineLoopSound.Stop();
         GameController.current.DoesGemsKillRing = DefaultDoesGemsKillRing;
         switch (warpLevel)
         {
             case 1:
-                col2.color = Warp_1_Gradient;
+                colorOverLifetime.color = Warp_1_Gradient;
                 RingWarpParticle.enableEmission = true;
                 ShieldToggle(false);
                 Warp_1_ActivationSound.Play();
@@ -117,7 +117,7 @@ public class RingWarpSystemManager : MonoBehaviour
                 break;
             case 2:
                 GameController.current.DoesGemsKillRing = false;
-                col2.color = Warp_2_Gradient;
+                colorOverLifetime.color = Warp_2_Gradient;
                 RingWarpParticle.enableEmission = true;
                 ShieldToggle(true);
                 Warp_2_ActivationSound.Play();

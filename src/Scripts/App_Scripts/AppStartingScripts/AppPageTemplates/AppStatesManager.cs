@@ -171,11 +171,11 @@ public class AppStatesManager : MonoBehaviour
 
         mMessage.MessageText = MyLocalizedStrings.current.GetLocalizedString("QuitAlertMessage").Replace("@appName@", MyLocalizedStrings.current.GetLocalizedString("appName"));
 
-        var bVar = new[] { MyLocalizedStrings.current.GetLocalizedString("QuitAlertAnnulla"), "AppQuit_ANNULLA" };
-        var bVar2 = new[] { MyLocalizedStrings.current.GetLocalizedString("QuitAlertConfirm"), "AppQuit_CONFIRM" };
+        var cancelButton = new[] { MyLocalizedStrings.current.GetLocalizedString("QuitAlertAnnulla"), "AppQuit_ANNULLA" };
+        var confirmButton = new[] { MyLocalizedStrings.current.GetLocalizedString("QuitAlertConfirm"), "AppQuit_CONFIRM" };
 
-        mMessage.ButtonsList.Add(bVar);
-        mMessage.ButtonsList.Add(bVar2);
+        mMessage.ButtonsList.Add(cancelButton);
+        mMessage.ButtonsList.Add(confirmButton);
 
         mAppController.OpenMessageWindow(mMessage);
     }
