@@ -71,8 +71,8 @@ public class RewardedChestButton : MonoBehaviour
 	{
 		TimeSpan fakeTimeLastWasTaken = new TimeSpan (2, 0, 0, 0);
 		DateTime fakeDate = DateTime.UtcNow.Subtract(fakeTimeLastWasTaken);
-		long temp = Convert.ToInt64(PlayerPrefs.GetString(RewardedChestButtonStringIDPrefix+"LastTimeChestWasTaken", fakeDate.ToBinary().ToString()));
-		LastTimeChestWasTaken  = DateTime.FromBinary(temp);
+		long binaryTime = Convert.ToInt64(PlayerPrefs.GetString(RewardedChestButtonStringIDPrefix+"LastTimeChestWasTaken", fakeDate.ToBinary().ToString()));
+		LastTimeChestWasTaken  = DateTime.FromBinary(binaryTime);
 
 		RewardedChestIntervalMinutes = RemoteCommunicationsManager.current.ADSRewardedChestButton_IntervalMinutes; 
 		RewardedChestInterval = new TimeSpan(0, RewardedChestIntervalMinutes,0);

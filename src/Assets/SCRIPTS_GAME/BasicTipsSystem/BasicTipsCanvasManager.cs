@@ -126,8 +126,8 @@ public class BasicTipsCanvasManager : MonoBehaviour
 
 	void LoadLastTime()
 	{
-		long temp = Convert.ToInt64(PlayerPrefs.GetString(BasicTipsSystemDataPrefix+"LastTimeTipsHasbeenShown", DateTime.UtcNow.Subtract(new TimeSpan(1,0,0)).ToBinary().ToString()));
-		LastTimeTipsHasbeenShown  = DateTime.FromBinary(temp);
+		long binaryTime = Convert.ToInt64(PlayerPrefs.GetString(BasicTipsSystemDataPrefix+"LastTimeTipsHasbeenShown", DateTime.UtcNow.Subtract(new TimeSpan(1,0,0)).ToBinary().ToString()));
+		LastTimeTipsHasbeenShown  = DateTime.FromBinary(binaryTime);
 	}
 
 
