@@ -27,7 +27,7 @@ public class PlayerRankingController : MonoBehaviour
 
         int totalRank = playerRank;
         float interval = 0.066f;
-        float RankStepPerSecond = (float)totalRank / RankTextAnimationsTime;
+        float RankStepPerSecond = totalRank / RankTextAnimationsTime;
         int deltaRank = interval * RankStepPerSecond > 1 ? (int)(interval * RankStepPerSecond) : 1;
 
         while (totalRank >= 0)
