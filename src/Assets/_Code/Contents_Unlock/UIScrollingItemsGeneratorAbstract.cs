@@ -78,12 +78,12 @@ public abstract class UIScrollingItemsGeneratorAbstract : MonoBehaviour
             //over engineering for scability
             if (scrollingSlot.ItemType == UIScrollingItemSlotType.Avatar)
             {               
-                ContentAvailableTypeString = ContentAvailableType.Avatar + "@" + (new[] { Index }[0]).ToString();
+                ContentAvailableTypeString = ContentAvailableType.Avatar + "@" + Index.ToString();
             }
             else
             if (scrollingSlot.ItemType == UIScrollingItemSlotType.Planet)
             {
-                ContentAvailableTypeString = ContentAvailableType.Planet + "@" + (new[] { Index }[0]).ToString();
+                ContentAvailableTypeString = ContentAvailableType.Planet + "@" + Index.ToString();
             }
             else
             {
