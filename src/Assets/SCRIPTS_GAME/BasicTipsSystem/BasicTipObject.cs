@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BasicTipObject : object
+public class BasicTipObject
 {
     public Sprite Icon;
 	public string Text = string.Empty;

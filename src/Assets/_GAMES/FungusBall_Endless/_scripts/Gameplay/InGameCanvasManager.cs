@@ -34,7 +34,7 @@ public class InGameCanvasManager : MonoBehaviour
 
     public TimeSpan TimerValue;
 
-    public int CollectedStars = new int();
+    public int CollectedStars = 0;
     public int StarsToAdd;
 
     private Tween starsTween;
