@@ -92,7 +92,7 @@ public class MyDataManager : MonoBehaviour
         {
 
             FileInfo info = new FileInfo(filePath);
-            if (info.Length == (long)0)
+            if (info.Length == 0)
             {
                 return default(T);
             }

@@ -45,7 +45,7 @@ public class ArcadeScoreManager : MonoBehaviour {
 
     void loadExtraScores()
     {
-        AchievementsProgressiveScore = (int)ObscuredPrefs.GetInt(ArcadeScorePlayerPrefsPrefix + "AchievementsProgressiveScore", AchievementsProgressiveScore);
+        AchievementsProgressiveScore = ObscuredPrefs.GetInt(ArcadeScorePlayerPrefsPrefix + "AchievementsProgressiveScore", AchievementsProgressiveScore);
 
     }
 
@@ -386,7 +386,7 @@ public class ArcadeScoreManager : MonoBehaviour {
 
         }
 
-        return (float)((float)percent / 100f)/totalLevels;
+        return (percent / 100f)/totalLevels;
     }
 
 
