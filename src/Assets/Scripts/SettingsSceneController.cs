@@ -155,7 +155,7 @@ public class SettingsSceneController : MonoBehaviour {
 
 	private void SetQualityBTNs(){
 
-		if ((int) AppSettingsGeneralManager.current.currentQualitySetup == 0) {
+		if (AppSettingsGeneralManager.current.currentQualitySetup == QualitySetUp.HighQuality) {
 
 			QualitySettingsBTN_High.GetComponent<Image> ().color = SelectedColor;
 			QualitySettingsBTN_BatterySave.GetComponent<Image> ().color = UnselectedColor;
