@@ -243,8 +243,7 @@ public class MyDataManager : MonoBehaviour
         {
             if (item.PlanetName == score.PlanetName && item.LevelNumber == score.LevelNumber)
             {
-                PlanetStatItem ssCliente = item;
-                planetsStatsList.StatsList.Remove(ssCliente);
+                planetsStatsList.StatsList.Remove(item);
                 break;
             }
         }

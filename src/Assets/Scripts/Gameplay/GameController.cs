@@ -897,8 +897,7 @@ public class GameController : MonoBehaviour
 
     public float LevelPercentCompleted()
     {
-        float remaining = (100 - ((LevelDistanceRemaining() / LevelLenght()) * 100));
-        return remaining;
+        return (100 - ((LevelDistanceRemaining() / LevelLenght()) * 100));
     }
 
     public void CollectStars(int StarsToCollect)
