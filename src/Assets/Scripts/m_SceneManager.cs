@@ -102,7 +102,7 @@ public class m_SceneManager : MonoBehaviour
     }
 
 
-    private void OnSceneLoaded(Scene loadedScene, LoadSceneMode Single)
+    private void OnSceneLoaded(Scene loadedScene, LoadSceneMode mode)
     {
         FadeComplete();
     }
