@@ -1,4 +1,4 @@
-// Jobs 8, 9 and 13: play a level, continue from a checkpoint, the unlock notice; the rules they rest on: stars, continue price, unlocks at index 8 and 9.
+// Play a level, continue from a checkpoint, the unlock notice; the rules they rest on: stars, continue price, unlocks at index 8 and 9.
 using System;
 using System.Globalization;
 using Xunit;

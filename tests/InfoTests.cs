@@ -1,4 +1,4 @@
-// Job 20: the info pages of the earlier app, placed with `add`.
+// The info pages of the earlier app, placed with `add`.
 using Xunit;
 
 namespace Game.Tests

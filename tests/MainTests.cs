@@ -1,4 +1,4 @@
-// Jobs 6 and 7: the main page carousels, level select, unlock with gems.
+// The main page carousels, level select, unlock with gems.
 using System;
 using System.Collections;
 using Xunit;

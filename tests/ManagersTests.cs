@@ -1,4 +1,4 @@
-// Jobs 14, 15, 16, 17: daily gift and rank, ads and the rewarded chest, remote settings and update check, notifications, share, rate, analytics.
+// Daily gift and rank, ads and the rewarded chest, remote settings and update check, notifications, share, rate, analytics.
 using System;
 using System.IO;
 using Xunit;

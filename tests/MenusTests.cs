@@ -1,4 +1,4 @@
-// Jobs 2, 3, 5, 18, 19: language, tutorial, settings, sound and haptics, graphics quality and device adaptation.
+// Language, tutorial, settings, sound and haptics, graphics quality and device adaptation.
 using System.Reflection;
 using Xunit;
 

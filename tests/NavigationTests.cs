@@ -1,4 +1,4 @@
-// Job 4: navigation between pages, back along the breadcrumb, the quit alert, and notices first.
+// Navigation between pages, back along the breadcrumb, the quit alert, and notices first.
 using Xunit;
 
 namespace Game.Tests

@@ -1,4 +1,4 @@
-// Jobs 10, 11, 12, 13: shop, achievements, leaderboards and game services, new contents and rewards.
+// Shop, achievements, leaderboards and game services, new contents and rewards.
 using System.IO;
 using Xunit;
 

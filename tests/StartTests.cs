@@ -1,4 +1,4 @@
-// Job 1: start and first run.
+// Start and first run.
 using Xunit;
 
 namespace Game.Tests
