@@ -1,4 +1,4 @@
-// The start: every run of the app gets a fresh domain, as on a device: the game and the engine load anew, statics and all.
+// Every run of the app gets a fresh domain, as on a device: the game and the engine load anew, statics and all.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The start: Unity's part for the game's scripts. Reads typed commands from stdin or from a file.
+// Unity's part for the game's scripts. Reads typed commands from stdin or from a file.
 using System;
 using System.IO;
 

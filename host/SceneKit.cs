@@ -1,4 +1,4 @@
-// The start: what a scene file holds in Unity: objects with names, tags, components and serialized values.
+// What a scene file holds in Unity: objects with names, tags, components and serialized values.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// The start: the data assets and values that the scene files give the persistent managers.
+// The data assets and values that the scene files give the persistent managers.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

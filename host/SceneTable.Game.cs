@@ -1,4 +1,4 @@
-// The start: the scenes GameAsterings and the level scenes.
+// The scenes GameAsterings and the level scenes.
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The start: what a scene would set on the earlier app's info components when they are placed with `add`.
+// What a scene would set on the earlier app's info components when they are placed with `add`.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

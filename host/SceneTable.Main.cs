@@ -1,4 +1,4 @@
-// The start: the scenes MainGameScene, LevelSelectScene, and the unlock-with-gems window of SplashScreen.
+// The scenes MainGameScene, LevelSelectScene, and the unlock-with-gems window of SplashScreen.
 using System;
 using System.Linq;
 using TMPro;

@@ -1,4 +1,4 @@
-// The start: the scenes LanguageSelect, TutorialScene, AppSettings.
+// The scenes LanguageSelect, TutorialScene, AppSettings.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

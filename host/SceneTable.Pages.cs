@@ -1,4 +1,4 @@
-// The start: the scenes ShopScene, AchievementsScene, LeaderboardsScene, NewContentAvailableScene, and the billing plug-in's product settings.
+// The scenes ShopScene, AchievementsScene, LeaderboardsScene, NewContentAvailableScene, and the billing plug-in's product settings.
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The start: the scene table, in place of the scene files: each scene's objects, names, tags, components and set values.
+// The scene table, in place of the scene files: each scene's objects, names, tags, components and set values.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

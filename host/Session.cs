@@ -1,4 +1,4 @@
-// The start: one run of the app, as Unity would hold it: a fresh domain, the scene table, the player loop and the typed commands.
+// One run of the app, as Unity would hold it: a fresh domain, the scene table, the player loop and the typed commands.
 using System;
 using System.Collections;
 using System.Collections.Generic;
