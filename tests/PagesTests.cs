@@ -36,7 +36,7 @@ namespace Game.Tests
             Assert.Contains("ItemTitle_TMP: Bag of gems", log);
         }
 
-        // ShopPageController.cs:260 gave an outside purchase by RequestedProductToBuy, null in a freshly opened shop.
+        // The shop gives an outside purchase by the product the store reports, not by RequestedProductToBuy, null in a freshly opened shop.
         [Fact]
         public void APurchaseFinishedOutsideTheShopIsQueuedAndGivenWhenTheShopOpens()
         {
