@@ -125,9 +125,8 @@ namespace Host
             foreach (FieldInfo f in Serialized(target.GetType()))
             {
                 object value = f.GetValue(target);
-                Type ft = f.FieldType;
                 if (value != null && !(value is UnityEngine.Object o && o == null)) continue;
-                object made = Make(ft, f.Name, owner, scope);
+                object made = Make(f.FieldType, f.Name, owner, scope);
                 if (made != null && made != target) f.SetValue(target, made);
             }
         }
