@@ -142,7 +142,7 @@ namespace Host
                 if (ft.Assembly == Session.GameAssembly || ft.IsAbstract)
                     return Scope(owner, scope).Select(g => g.GetComponent(ft)).FirstOrDefault(c => c != null);
                 GameObject blank = Blank(owner, name);
-                return ft == typeof(Transform) ? blank.transform : (object)(blank.GetComponent(ft) ?? blank.AddComponent(ft));
+                return ft == typeof(Transform) ? blank.transform : blank.GetComponent(ft) ?? blank.AddComponent(ft);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(ft)) return null;
             if (typeof(UnityEngine.Object).IsAssignableFrom(ft))
